@@ -15,7 +15,6 @@ using DG.Tweening;
 using System;
 using System.Collections.Generic;
 
-using GameConfig;
 using StructConfig;
 
 public class task_main_button : UIBase {
@@ -382,7 +381,7 @@ public class task_main_button : UIBase {
                 Text nameText = r.transform.GetChild(2).GetComponent<Text>();
                 // The quality's format string wraps the item name, giving the name the color of
                 // its quality.
-                string qualityName = string.Format(GameConfig.GameConfig.QualityColor[templ.quality], templ.name);
+                string qualityName = string.Format(GameConfig.QualityColor[templ.quality], templ.name);
                 nameText.text = qualityName;
 
                 // The outline color is set only when the name text has an Outline component.
@@ -390,7 +389,7 @@ public class task_main_button : UIBase {
                 if (outLine)
                 {
                     Color outlinecolor;
-                    ColorUtility.TryParseHtmlString(GameConfig.GameConfig.QualityOutlineColor[templ.quality], out outlinecolor);
+                    ColorUtility.TryParseHtmlString(GameConfig.QualityOutlineColor[templ.quality], out outlinecolor);
                     outLine.effectColor = outlinecolor;
                 }
                 // The amount is shown with an "x" prefix, e.g. "x5".
@@ -471,7 +470,7 @@ public class task_main_button : UIBase {
                 {
                     if (childIndex == 0)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.Farm));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.Farm));
                     }
                     else if (childIndex == 1)
                     {
@@ -486,25 +485,25 @@ public class task_main_button : UIBase {
                 {
                     if (childIndex == 0)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.Food));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.Food));
                     }
                     else if (childIndex == 1)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.CakeShop));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.CakeShop));
                     }
                 }
                 else if (questId == 4)
                 {
                     if (childIndex == 0)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.Bank));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.Bank));
                     }
                 }
                 else if (questId == 21)// 第三章任务1-创建兵营(221)
                 {
                     if (childIndex == 0)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.Barrack));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.Barrack));
                     }
                 }
                 else if (questId == 23)// 第三章任务3-侦察(223)
@@ -540,7 +539,7 @@ public class task_main_button : UIBase {
                 {
                     if (childIndex == 0)
                     {
-                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.GameConfig.SMALLTYPES.Museum));
+                        UI_teach_position.Show(StructureTemplateManager.GetBuildingTemplateWithSmallType(GameConfig.SMALLTYPES.Museum));
                     }
                 }
             }
@@ -935,7 +934,7 @@ public class task_main_button : UIBase {
                     TasksOverview[i].SetActive(false);
                 }
                if (UI_Guide.Instance!=null && UI_Guide.Instance.isGuide)
-               { EventCenter.Broadcast<int[]>(EventCenter.EventType.ChooseSoldierForGuide, new int[] {GameConfig.GameConfig.GUIDE_WAITEVETN_WaitTaskAnimatioFinished,1 }); }
+               { EventCenter.Broadcast<int[]>(EventCenter.EventType.ChooseSoldierForGuide, new int[] {GameConfig.GUIDE_WAITEVETN_WaitTaskAnimatioFinished,1 }); }
                 break;
             case 1:
                 this.PlayHeadAnim(this.ins.questConditions[0]);
