@@ -8,7 +8,7 @@ public static class MtaForGame
     public static void TrackUpdateResources(string file) { Track("UpdateResources", file); }
     public static void TrackExitGame() { Track("ExitGame", ""); }
     public static void TrackBeginGuide(object id) { Track("BeginGuide", id); }
-    public static void TrackExitGuide(object id) { Track("ExitGuide", id); }
+    public static void TrackExitGuide() { Track("ExitGuide", null); }
     public static void TrackBeginMainTask(object id) { Track("BeginMainTask", id); }
     public static void TrackEndMainTask(object id) { Track("EndMainTask", id); }
     public static void TrackDayTask(object id) { Track("DayTask", id); }
