@@ -50,7 +50,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal List<Component> components = new List<Component>();
-        [NonSerialized] internal bool active = true, keep, asset;
+        [NonSerialized] internal bool active = true, keep, asset, blank;
         public string tag = "Untagged";
         public int layer;
         public GameObject() : this("New Game Object") { }
@@ -76,8 +76,8 @@ namespace UnityEngine
             if (InScene && before != activeInHierarchy) EngineHost.ActiveChanged(this, !before);
         }
         public bool CompareTag(string t) { return tag == t; }
-        public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type t) { return components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)); }
+        public T GetComponent<T>() { T c = components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); return c != null || !blank ? c : (T)(object)EngineHost.Lazy(this, typeof(T)); }
+        public Component GetComponent(Type t) { return components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)) ?? (blank ? EngineHost.Lazy(this, t) : null); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
