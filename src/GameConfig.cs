@@ -4,8 +4,8 @@ public static class GameConfig
 {
     public enum SMALLTYPES
     {
-        None, Farm, Bank, Barrack, CakeShop, Depot, Museum, Tavern, TechnologyCenter, Tiejiangpu, TownHall,
-        Food = 20, BankGetCount, BreakItemCount, BusinessStructureCount, CenterLevel, CheckIn, ChouJiang, Create, CreateRoad,
+        None, HeroHouse, Depot = 4, Farm, Food, CakeShop, Museum, Tiejiangpu, TechnologyCenter, TownHall = 13, Barrack, Bank, Tavern,
+        BankGetCount = 21, BreakItemCount, BusinessStructureCount, CenterLevel, CheckIn, ChouJiang, Create, CreateRoad,
         DelHero, DestroyStructure, DrillSoldier, DrillSoldierCount, ExtendArea, GiftBuyCount, GotAreaExtended, GotEquip_Cross,
         GotEquip_Ring, GotEquip_Shoe, GotEquip_Weapon, GotGoldCoinFromBank, GotHero, GotItem, GotItem_Gather, GotItem_Mapcopy,
         GotItem_Random, GotStructure, GotStructureSpeedup, HasHeroCount_Quality, HasHeroCount_Star, HeroBreach, HeroEnterBusi,

@@ -1,8 +1,13 @@
+using LitJson;
 using UnityEngine;
 
 public static class ResourcesManager
 {
     public static string IconPath = "Icon/";
+    /// <summary>
+    /// The map a new player starts with.
+    /// </summary>
+    public static GameData mapInitData;
 
     public static string LoadText(string name)
     {
@@ -20,5 +25,6 @@ public static class ResourcesManager
 
     public static void LoadMapInitData()
     {
+        mapInitData = JsonMapper.ToObject<GameData>(FileTools.LoadDataFromAB("mapinit.json"));
     }
 }

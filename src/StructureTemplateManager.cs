@@ -19,6 +19,8 @@ public class BuildingTemplate
     public int needItem2Count;
     public int stock;
     public int addSoldier;
+    public int addWater;
+    public int addSteam;
     public int recoveryHpTime;
     public int recoveryHpValue;
 
