@@ -31,6 +31,9 @@ public class GameMain : MonoBehaviour
 
     void Start()
     {
+        QuestionManager.Instance.getEvent += GetQuest;
+        QuestionManager.Instance.rewardEvent += (sender, e) => player.AddBag(e.id, e.amount, true, false);
+        UIManager.Instance.OpenUI(task_main_button.UINAME);
         QuestionInstance savedMain = player.mainQuestInstance;
         player.CheckMainQuestion();
         if (savedMain != null)
@@ -39,6 +42,17 @@ public class GameMain : MonoBehaviour
         foreach (QuestionInstance quest in player.questions)
             QuestionManager.Instance.GetQeust(quest);
         EventCenter.Broadcast(EventCenter.EventType.RewardAdsLoaded, 0);
+    }
+
+    /// <summary>
+    /// The VIP task (quest 2000) shows on its own button.
+    /// </summary>
+    void GetQuest(object sender, QuestEventArgs e)
+    {
+        if (e.questID != 2000)
+            return;
+        UIManager.Instance.OpenUI(task_vip_button.UINAME);
+        task_vip_button.Instance.Init(QuestionManager.Instance.dictionary[e.questID]);
     }
 
     void SpawnBuilding(StructureData data)

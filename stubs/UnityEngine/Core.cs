@@ -136,7 +136,11 @@ namespace UnityEngine
         public Transform parent { get { return par; } set { SetParent(value, true); } }
         public Transform root { get { return par == null ? this : par.root; } }
         public int childCount { get { return kids.Count; } }
-        public Transform GetChild(int index) { return kids[index]; }
+        public Transform GetChild(int index)
+        {
+            while (go.blank && index >= kids.Count) EngineHost.BlankChild(this, "Child" + kids.Count);
+            return kids[index];
+        }
         public Vector3 lossyScale { get { return par == null ? localScale : Vector3.Scale(par.lossyScale, localScale); } }
         public Vector3 position
         {
@@ -175,7 +179,11 @@ namespace UnityEngine
         public Transform Find(string n)
         {
             Transform t = this;
-            foreach (string part in n.Split('/')) { t = t.kids.FirstOrDefault(k => k.name == part); if (t == null) return null; }
+            foreach (string part in n.Split('/'))
+            {
+                Transform k = t.kids.FirstOrDefault(c => c.name == part) ?? (t.go.blank ? EngineHost.BlankChild(t, part).transform : null);
+                if ((t = k) == null) return null;
+            }
             return t;
         }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }

@@ -26,6 +26,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject g in roots.ToList()) DestroyNow(g);
             roots.Clear(); destroyQueue.Clear(); routines.Clear();
             pendingScene = null; sceneIndex = 0; QuitRequested = false;
             Time.frames = 0; Time.timeScale = 1;
@@ -286,8 +287,8 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(ft) && (Object)v == null) f.SetValue(c, Blank(c.transform, f.Name, ft, depth));
                     else if (v == null && et != null && typeof(Object).IsAssignableFrom(et))
                     {
-                        IList items = ft.IsArray ? Array.CreateInstance(et, 3) : (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < 3; i++)
+                        IList items = ft.IsArray ? Array.CreateInstance(et, 4) : (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < 4; i++)
                         {
                             object x = Blank(c.transform, f.Name + i, et, depth);
                             if (ft.IsArray) items[i] = x; else items.Add(x);
