@@ -5,14 +5,16 @@ public static class GameConfig
     public enum SMALLTYPES
     {
         None, HeroHouse, Depot = 4, Farm, Food, CakeShop, Museum, Tiejiangpu, TechnologyCenter, TownHall = 13, Barrack, Bank, Tavern,
-        BankGetCount = 21, BreakItemCount, BusinessStructureCount, CenterLevel, CheckIn, ChouJiang, Create, CreateRoad,
-        DelHero, DestroyStructure, DrillSoldier, DrillSoldierCount, ExtendArea, GiftBuyCount, GotAreaExtended, GotEquip_Cross,
-        GotEquip_Ring, GotEquip_Shoe, GotEquip_Weapon, GotGoldCoinFromBank, GotHero, GotItem, GotItem_Gather, GotItem_Mapcopy,
-        GotItem_Random, GotStructure, GotStructureSpeedup, HasHeroCount_Quality, HasHeroCount_Star, HeroBreach, HeroEnterBusi,
-        HeroEnterFactory, HeroUpgrateLevel, MakeEquip, MapcopyFightSucc, MoveStructureNearRoad, MysticBuyCount, OnhookCount,
-        OnhookUseStrength, ProduceItemCount, ProduceSpeedup, ProspertyCount, PutRoad, RecoverSpeedupStrength, RecoverStrength,
-        StartOnhook, SteamValueCount, TavernRefresh, TechAdded, UnlockProduct, Upgrade, UsedItem, UserLogin, VisitFriends,
-        WatchAdsCount, WaterValueCount, WearEquip, AdsOnhookDoubleReward, AdsRefreshTavern, AdsStructureSpeedup
+        GotStructure = 14, CenterLevel = 19, StartOnhook = 20, HasHeroCount_Quality = 24, HasHeroCount_Star = 25, Create = 26,
+        MapcopyFightSucc = 27, OnhookCount = 28, GotItem = 29, WearEquip = 30, DrillSoldier = 37, DrillSoldierCount = 38,
+        WatchAdsCount = 39, Upgrade = 40, ProspertyCount = 43, WaterValueCount = 44, SteamValueCount = 45, UnlockProduct = 46,
+        GotAreaExtended = 48, MakeEquip = 52, MoveStructureNearRoad = 54, GotItem_Gather = 55, GotItem_Random = 56,
+        GotItem_Mapcopy = 57, PutRoad = 70, CheckIn = 72, VisitFriends = 73, ChouJiang = 74, TavernRefresh = 75,
+        BankGetCount = 80, BreakItemCount, BusinessStructureCount, CreateRoad, DelHero, DestroyStructure, ExtendArea, GiftBuyCount,
+        GotEquip_Cross, GotEquip_Ring, GotEquip_Shoe, GotEquip_Weapon, GotGoldCoinFromBank, GotHero, GotStructureSpeedup,
+        HeroBreach, HeroEnterBusi, HeroEnterFactory, HeroUpgrateLevel, MysticBuyCount, OnhookUseStrength, ProduceItemCount,
+        ProduceSpeedup, RecoverSpeedupStrength, RecoverStrength, TechAdded, UsedItem, UserLogin, AdsOnhookDoubleReward,
+        AdsRefreshTavern, AdsStructureSpeedup
     }
 
     public static string[] loadingTipStr;

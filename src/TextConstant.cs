@@ -51,7 +51,7 @@ public static class TextConstant
     public static string herohouse_titlelabel = "herohouse_titlelabel";
     public static string[] mainmenu_hidebtnlabels = { "mainmenu_hidebtnlabels_0", "mainmenu_hidebtnlabels_1", "mainmenu_hidebtnlabels_2", "mainmenu_hidebtnlabels_3", "mainmenu_hidebtnlabels_4", "mainmenu_hidebtnlabels_5" };
     public static string needhint_needcakeshop = "needhint_needcakeshop";
-    public static string needhint_needtownhalllevel = "needhint_needtownhalllevel";
+    public static string needhint_needtownhalllevel = "需要市政厅{0}级";
     public static string[] personTypes = { "personTypes_0", "personTypes_1", "personTypes_2", "personTypes_3", "personTypes_4", "personTypes_5" };
     public static string[] qualityColorDesc = { "qualityColorDesc_0", "qualityColorDesc_1", "qualityColorDesc_2", "qualityColorDesc_3", "qualityColorDesc_4", "qualityColorDesc_5" };
     public static string resetaccountsucchint = "resetaccountsucchint";

@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameTests
+{
+    static string NewFolder() { return Path.Combine(Path.GetTempPath(), "gametest_" + Guid.NewGuid().ToString("N")); }
+    static string LocalFile(string name) { return GlobalSetting.PATH_LOCAL_WRITE + GlobalSetting.PackagePathByPlatform + name; }
+    static string Version() { return File.ReadLines(LocalFile("datafilelist.txt")).First(); }
+
+    static void StartGame()
+    {
+        Host.Boot(NewFolder());
+        Assert.True(Host.WaitForMain());
+    }
+
+    static T Open<T>(string name)
+    {
+        UIManager.Instance.OpenUI(name);
+        EngineHost.Step();
+        return UIManager.Instance.GetUI(name).GetComponent<T>();
+    }
+
+    static string Remind() { return UIManager.Instance.textRemindAuto.GetComponentInChildren<Text>().text; }
+
+    static void SetTownHall(int templateId) { GameDataManager.GetTownHall().structureData.templateId = templateId; }
+
+    // issue 4: boot screen
+    [Fact]
+    public void FirstRunCopiesTheDataFilesAndLoadsTheMainScene()
+    {
+        StartGame();
+        Assert.Equal("1", Version());
+        Assert.True(File.Exists(LocalFile("questtemplate")));
+        Assert.NotEmpty(GameConfig.loadingTipStr);
+        Assert.False(string.IsNullOrEmpty(NetworkManager.uuid));
+        Assert.True(NetworkManager.serverTime > 0);
+        Assert.Equal(3, GameDataManager.buildings.Count);
+    }
+
+    [Fact]
+    public void NewerServerVersionAsksAndDownloadsOnOk()
+    {
+        string folder = NewFolder();
+        Host.Boot(folder);
+        Host.WaitForMain();
+        Host.Boot(folder);
+        EngineHost.Wait(1);
+        Assert.True(GameMain.Instance == null);
+        Assert.True(UI_GameInit.Instance.retryConfirm.activeSelf);
+        Assert.Equal("", Host.Command("click btnRetry"));
+        Assert.True(Host.WaitForMain());
+        Assert.Equal("2", Version());
+    }
+
+    [Fact]
+    public void FailedDownloadShowsRetryAndRetryStartsAgain()
+    {
+        string folder = NewFolder();
+        Host.Boot(folder);
+        Host.WaitForMain();
+        Host.Boot(folder);
+        string server = GlobalSetting.FileServerURL;
+        GlobalSetting.FileServerURL = "file://" + Path.Combine(folder, "missing");
+        EngineHost.Wait(1);
+        Host.Command("click btnRetry");
+        EngineHost.Wait(1);
+        Assert.True(GameMain.Instance == null);
+        Assert.True(UI_GameInit.Instance.retryConfirm.activeSelf);
+        GlobalSetting.FileServerURL = server;
+        Host.Command("click btnRetry");
+        EngineHost.Wait(1);
+        Host.Command("click btnRetry");
+        Assert.True(Host.WaitForMain());
+        Assert.Equal("2", Version());
+    }
+
+    // issue 5: main UI
+    [Fact]
+    public void PanelsOpenOnceAndCloseRestoresBuildingClicksLater()
+    {
+        StartGame();
+        int closed = 0;
+        UIManager.Instance.OpenUI("UI_set");
+        UIManager.Instance.OpenUI("UI_set");
+        Assert.Single(UIManager.Instance.GetComponentsInChildren<UI_set>(true));
+        Assert.False(UIManager.Instance.CanClickBuilding);
+        UIManager.Instance.CloseUI("UI_set");
+        EngineHost.Wait(0.1f);
+        Assert.False(UIManager.Instance.CanClickBuilding);
+        EngineHost.Wait(0.3f);
+        Assert.True(UIManager.Instance.CanClickBuilding);
+        Assert.Null(UIManager.Instance.GetUI("UI_set"));
+    }
+
+    [Fact]
+    public void CheckinAndWheelNeedTheTownHallLevel()
+    {
+        StartGame();
+        Host.Command("click btnCheckin");
+        Assert.Equal(string.Format(TextConstant.needhint_needtownhalllevel, 2), Remind());
+        Assert.Null(UIManager.Instance.GetUI("UI_Sign_in"));
+        EngineHost.Wait(1.1f);
+        Assert.False(UIManager.Instance.textRemindAuto.activeSelf);
+        SetTownHall(1302);
+        Host.Command("click btnCheckin");
+        Assert.NotNull(UIManager.Instance.GetUI("UI_Sign_in"));
+        Host.Command("click btnWheel");
+        Assert.Null(UIManager.Instance.GetUI("UI_Luckyturntable"));
+        Assert.Equal(string.Format(TextConstant.needhint_needtownhalllevel, 3), Remind());
+    }
+
+    [Fact]
+    public void DoubleCoinAdNeedsACakeShopThenCountsDown()
+    {
+        StartGame();
+        UIManager.Instance.ClickAdsDoubleCoinBtn();
+        Assert.Equal(0, GameConfig.DoubleCoinsTime);
+        GameMain.player.haveCakeShop = 1;
+        UIManager.Instance.ClickAdsDoubleCoinBtn();
+        Host.Command("click btn_ok");
+        Assert.Equal(GameConfig.doubleCoinsTime, GameConfig.DoubleCoinsTime);
+        EngineHost.Wait(2.05f);
+        Assert.Equal(GameConfig.doubleCoinsTime - 2, GameConfig.DoubleCoinsTime);
+    }
+
+    [Fact]
+    public void ShowHideBuildingsToggle()
+    {
+        StartGame();
+        UIManager.Instance.Click_ShowHideBuildings();
+        Assert.False(GameDataManager.GetTownHall().gameObject.activeSelf);
+        UIManager.Instance.Click_ShowHideBuildings();
+        Assert.True(GameDataManager.GetTownHall().gameObject.activeSelf);
+    }
+
+    // issue 6: quests
+    [Fact]
+    public void MainQuestProgressesClaimsAndMovesOn()
+    {
+        StartGame();
+        QuestionInstance quest = GameMain.player.mainQuestInstance;
+        Assert.Equal(1, quest.questId);
+        int diamonds = GameMain.player.diamond;
+        QuestionManager.Instance.AddCreateStructure((int)GameConfig.SMALLTYPES.Farm);
+        Assert.True(quest.questConditions[0].isFinished());
+        task_main_button.Instance.Click_GetReward(0);
+        Assert.Equal(10, GameMain.player.bag.GetItemCountByTemplateId(1001));
+        QuestionManager.Instance.AddPutRoad(3);
+        task_main_button.Instance.Click_GetReward(1);
+        QuestionManager.Instance.AddMoveStructureNearRoad((int)GameConfig.SMALLTYPES.Farm);
+        task_main_button.Instance.Click_GetReward(2);
+        EngineHost.Wait(3);
+        Assert.Equal(2, GameMain.player.mainQuestInstance.questId);
+        Assert.True(File.Exists(GlobalSetting.PATH_LOCAL_WRITE + GameDataManager.playerFileName));
+    }
+
+    [Fact]
+    public void RepeatableGrowthQuestResetsAndDailyQuestStays()
+    {
+        StartGame();
+        QuestionInstance tavern = new QuestionInstance(101);
+        QuestionInstance daily = new QuestionInstance(201);
+        GameMain.player.AddQuestion(tavern);
+        GameMain.player.AddQuestion(daily);
+        QuestionManager.Instance.GetQeust(tavern);
+        QuestionManager.Instance.GetQeust(daily);
+        QuestionManager.Instance.AddTavernRefresh(3);
+        QuestionManager.Instance.AddCheckin();
+        Assert.Equal(2, tavern.isFinish);
+        Assert.Equal(2, daily.isFinish);
+        int gold = GameMain.player.goldCoin;
+        QuestionManager.Instance.GetReward(new QuestEventArgs { questID = 101 });
+        Assert.Equal(gold + 200, GameMain.player.goldCoin);
+        Assert.Equal(1, tavern.isFinish);
+        Assert.Equal(0, tavern.questConditions[0].nowAmount);
+        QuestionManager.Instance.GetReward(new QuestEventArgs { questID = 201 });
+        Assert.Contains(daily, GameMain.player.questions);
+    }
+
+    [Fact]
+    public void UnregisteredQuestPaysNothing()
+    {
+        StartGame();
+        int gold = GameMain.player.goldCoin;
+        QuestionManager.Instance.GetReward(new QuestEventArgs { questID = 102 });
+        Assert.Equal(gold, GameMain.player.goldCoin);
+    }
+}
