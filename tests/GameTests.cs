@@ -85,7 +85,6 @@ public class GameTests
     public void PanelsOpenOnceAndCloseRestoresBuildingClicksLater()
     {
         StartGame();
-        int closed = 0;
         UIManager.Instance.OpenUI("UI_set");
         UIManager.Instance.OpenUI("UI_set");
         Assert.Single(UIManager.Instance.GetComponentsInChildren<UI_set>(true));
@@ -137,6 +136,35 @@ public class GameTests
         Assert.False(GameDataManager.GetTownHall().gameObject.activeSelf);
         UIManager.Instance.Click_ShowHideBuildings();
         Assert.True(GameDataManager.GetTownHall().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GiftButtonFollowsTheGiftListAndModesHideThroughCanvasGroups()
+    {
+        StartGame();
+        Assert.False(UIManager.Instance.NoviceGiftGo.activeSelf);
+        GameDataManager.giftList.Add(new GiftSaveStruct { id = 1001, count = 1 });
+        UIManager.Instance.CheckGiftBtnState();
+        Assert.True(UIManager.Instance.NoviceGiftGo.activeSelf);
+        GameDataManager.giftList.Clear();
+        UIManager.Instance.SetBattleNeedHideUI(false);
+        Assert.Equal(0, UIManager.Instance.BattleNeedHideUI[0].GetComponent<CanvasGroup>().alpha);
+        UIManager.Instance.SetHideUIByEditorMode(true);
+        Assert.False(UIManager.Instance.MapEditorNeedHideUI[3].GetComponent<CanvasGroup>().interactable);
+        UIManager.Instance.ShowPreviewText("preview", 1);
+        Assert.True(UIManager.Instance.text_Preview[1].gameObject.activeSelf);
+        Assert.False(UIManager.Instance.text_Preview[0].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ClosingTheGuideSavesIsGuided()
+    {
+        StartGame();
+        UIManager.Instance.OpenUI(UI_Guide.UINAME);
+        UIManager.Instance.ClickCloseGuide(null);
+        Host.Command("click btn_ok");
+        Assert.Equal(1, GameMain.player.isGuided);
+        Assert.Contains("\"isGuided\":1", File.ReadAllText(GlobalSetting.PATH_LOCAL_WRITE + GameDataManager.playerFileName));
     }
 
     // issue 6: quests

@@ -150,6 +150,18 @@ public class PanelTests
     }
 
     [Fact]
+    public void SettingsTogglesSwitchMusicAndSound()
+    {
+        StartGame();
+        UIManager.Instance.OpenUI(UI_set.UINAME);
+        EngineHost.Step();
+        foreach (Toggle toggle in UIManager.Instance.GetUI(UI_set.UINAME).GetComponentsInChildren<Toggle>())
+            toggle.isOn = false;
+        Assert.False(GameConfig.IsMusicOn);
+        Assert.False(GameConfig.IsSoundOn);
+    }
+
+    [Fact]
     public void DrawingPanelClosesOnOk()
     {
         StartGame();
