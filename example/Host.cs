@@ -21,7 +21,7 @@ public static class Host
         Application.persistentDataPath = dataPath;
         GlobalSetting.PATH_LOCAL_WRITE = dataPath + "/";
         GlobalSetting.PATH_STREAMASSET = Application.streamingAssetsPath + "/";
-        GlobalSetting.FileServerURL = "file://" + Path.Combine(Application.dataPath, "stubs", "FileServer");
+        GlobalSetting.FileServerURL = Environment.GetEnvironmentVariable("GAME_FILE_SERVER") ?? "file://" + Path.Combine(Application.dataPath, "stubs", "FileServer");
         EngineHost.SceneBuilders[1] = () =>
         {
             foreach (string name in MainSceneObjects)
