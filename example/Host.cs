@@ -2,6 +2,7 @@
 // scene objects its prefabs would hold, the frame loop, and typed commands.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Host
@@ -44,6 +45,16 @@ public static class Host
     }
 
     /// <summary>
+    /// A tap on a building of the map, by its object name.
+    /// </summary>
+    static bool TapBuilding(string name)
+    {
+        Structure structure = GameDataManager.buildings.Select(b => b.GetStructure()).FirstOrDefault(s => s != null && s.name == name);
+        structure?.OnClickBuilding();
+        return structure != null;
+    }
+
+    /// <summary>
     /// Runs one typed command: click NAME, wait SECONDS, show, quit. Returns what to print.
     /// </summary>
     public static string Command(string line)
@@ -52,7 +63,7 @@ public static class Host
         switch (parts[0])
         {
             case "click":
-                bool clicked = EngineHost.Click(parts[1]);
+                bool clicked = EngineHost.Click(parts[1]) || TapBuilding(parts[1]);
                 EngineHost.Step();
                 return clicked ? "" : "no button " + parts[1];
             case "wait":

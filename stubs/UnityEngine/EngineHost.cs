@@ -273,24 +273,24 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(name, true) { blank = true };
             Type t = typeof(EngineHost).Assembly.GetTypes().FirstOrDefault(x => x.Name == name && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericType);
-            if (t != null) Fill(g.AddComponent(t), 0);
+            if (t != null) Fill(g.AddComponent(t), 0, BlankChild(g.transform, "Content").transform);
             return g;
         }
 
-        static void Fill(Component c, int depth)
+        static void Fill(Component c, int depth, Transform under = null)
         {
             for (Type b = c.GetType(); b != null && !EngineType(b); b = b.BaseType)
                 foreach (FieldInfo f in b.GetFields(All).Where(Serialized))
                 {
                     Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null;
                     object v = f.GetValue(c);
-                    if (typeof(Object).IsAssignableFrom(ft) && (Object)v == null) f.SetValue(c, Blank(c.transform, f.Name, ft, depth));
+                    if (typeof(Object).IsAssignableFrom(ft) && (Object)v == null) f.SetValue(c, Blank(under ?? c.transform, f.Name, ft, depth));
                     else if (v == null && et != null && typeof(Object).IsAssignableFrom(et))
                     {
                         IList items = ft.IsArray ? Array.CreateInstance(et, 4) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; i < 4; i++)
                         {
-                            object x = Blank(c.transform, f.Name + i, et, depth);
+                            object x = Blank(under ?? c.transform, f.Name + i, et, depth);
                             if (ft.IsArray) items[i] = x; else items.Add(x);
                         }
                         f.SetValue(c, items);
