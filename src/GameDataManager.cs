@@ -21,7 +21,7 @@ public static class GameDataManager
     public static string gameDataFileName = "gamedata.json";
 
     public static GameData gameData = new GameData();
-    public static List<StructureData> buildings = gameData.buildings;
+    public static List<StructureData> buildings { get { return gameData.buildings; } }
     public static List<GiftSaveStruct> giftList = new List<GiftSaveStruct>();
     public static Shizhengting friendTownHall;
     public static Youlun _youlun;
@@ -101,7 +101,6 @@ public static class GameDataManager
 
     public static void SaveGameData_Net()
     {
-        gameData.buildings = buildings;
         FileTools.CreateFile(GlobalSetting.PATH_LOCAL_WRITE + gameDataFileName, JsonMapper.ToJson(gameData));
     }
 

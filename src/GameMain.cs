@@ -24,7 +24,6 @@ public class GameMain : MonoBehaviour
         player = saved == "" ? new PlayerData() : JsonMapper.ToObject<PlayerData>(saved);
         string map = LocalDataManager.ReadFile(GameDataManager.gameDataFileName);
         GameDataManager.gameData = map == "" ? ResourcesManager.mapInitData : JsonMapper.ToObject<GameData>(map);
-        GameDataManager.buildings = GameDataManager.gameData.buildings;
         foreach (StructureData data in GameDataManager.buildings)
             SpawnBuilding(data);
     }

@@ -76,7 +76,7 @@ namespace UnityEngine
             if (InScene && before != activeInHierarchy) EngineHost.ActiveChanged(this, !before);
         }
         public bool CompareTag(string t) { return tag == t; }
-        public T GetComponent<T>() { T c = components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); return c != null || !blank ? c : (T)(object)EngineHost.Lazy(this, typeof(T)); }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type t) { return components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)) ?? (blank ? EngineHost.Lazy(this, t) : null); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
