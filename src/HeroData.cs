@@ -4,9 +4,9 @@
 /// </summary>
 public class HeroData
 {
-    public const int STATE_REST = 0;
-    public const int STATE_WORK = 1;
-    public const int STATE_FIGHT = 2;
+    const int STATE_REST = 0;
+    const int STATE_WORK = 1;
+    const int STATE_FIGHT = 2;
 
     public int insId;
     public string name;

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 /// </summary>
 public class PlayerData
 {
-    public const int GOLD_ID = 269;
-    public const int DIAMOND_ID = 270;
+    const int GOLD_ID = 269;
+    const int DIAMOND_ID = 270;
 
     public int goldCoin;
     public int diamond;
@@ -39,7 +39,7 @@ public class PlayerData
     /// <summary>
     /// The last main quest with teaching hints (the donation quest that starts the fight guide).
     /// </summary>
-    public const int LAST_GUIDE_QUEST = 26;
+    const int LAST_GUIDE_QUEST = 26;
 
     public bool IsGuideQuestion
     {

@@ -44,6 +44,32 @@ public class GameTests
     }
 
     [Fact]
+    public void ASavedTownLoadsAndItsHeroHouseUpgradesFromItsPanel()
+    {
+        string folder = NewFolder(), town = Path.Combine(Application.streamingAssetsPath, "..", "example", "town");
+        Directory.CreateDirectory(folder);
+        foreach (string file in Directory.GetFiles(town)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        Host.Boot(folder);
+        Assert.True(Host.WaitForMain());
+        Assert.Equal(5, GameDataManager.buildings.Count);
+        Assert.Equal(1000, GameMain.player.goldCoin);
+        Assert.True(UIManager.Instance.IsUIOpenByName(task_vip_button.UINAME));
+        EngineHost.Wait(0.4f);
+        Host.Command("click build_herohouse_1");
+        Host.Command("click Btn_Upgrade");
+        Host.Command("click btn_Ok");
+        EngineHost.Wait(10.1f);
+        PlayerData before = GameMain.player;
+        Host.Boot(folder);
+        EngineHost.Wait(1);
+        Host.Command("click btnRetry");
+        Assert.True(Host.WaitForMain());
+        Assert.Equal(102, GameDataManager.buildings[1].templateId);
+        Assert.NotSame(before, GameMain.player);
+        Assert.Equal(500, GameMain.player.goldCoin);
+    }
+
+    [Fact]
     public void NewerServerVersionAsksAndDownloadsOnOk()
     {
         string folder = NewFolder();

@@ -65,7 +65,7 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return active && !destroyed && (transform.par == null || transform.par.gameObject.activeInHierarchy); } }
         internal bool InScene { get { return !transform.root.gameObject.asset && !destroyed; } }
         public bool isStatic { get; set; }
         public void SetActive(bool value)
@@ -86,7 +86,7 @@ namespace UnityEngine
         }
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+            for (Transform t = transform; t != null; t = t.par) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
             return default(T);
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -133,7 +133,7 @@ namespace UnityEngine
         [NonSerialized] internal Transform par;
         [NonSerialized] internal List<Transform> kids = new List<Transform>();
         public Vector3 localPosition, localScale = Vector3.one, localEulerAngles;
-        public Transform parent { get { return par; } set { SetParent(value, true); } }
+        public Transform parent { get { if (go.blank && par != null && par.go.blank && par.name == "Content") EngineHost.RowFor(this); return par; } set { SetParent(value, true); } }
         public Transform root { get { return par == null ? this : par.root; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index)

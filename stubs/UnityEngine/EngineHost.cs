@@ -261,6 +261,17 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>
+        /// A placeholder panel's field read for its parent gets a row of its own, as a field sits in its row in a prefab.
+        /// </summary>
+        internal static void RowFor(Transform field)
+        {
+            int index = field.GetSiblingIndex();
+            Transform row = BlankChild(field.par, field.name + "Row").transform;
+            field.SetParent(row, false);
+            row.SetSiblingIndex(index);
+        }
+
         internal static GameObject BlankChild(Transform parent, string name)
         {
             GameObject g = new GameObject(name, true) { blank = true };

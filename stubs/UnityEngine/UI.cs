@@ -135,7 +135,7 @@ namespace UnityEngine.UI
         public bool IsInteractable()
         {
             if (!interactable) return false;
-            for (Transform t = transform; t != null; t = t.parent)
+            for (Transform t = transform; t != null; t = t.par)
                 foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
                 {
                     if (g.enabled && !g.interactable) return false;
