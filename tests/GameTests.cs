@@ -26,6 +26,17 @@ public class GameTests
         return UIManager.Instance.GetUI(name).GetComponent<T>();
     }
 
+    static string StartTown()
+    {
+        string folder = NewFolder(), town = Path.Combine(Application.streamingAssetsPath, "..", "example", "town");
+        Directory.CreateDirectory(folder);
+        foreach (string file in Directory.GetFiles(town)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        Host.Boot(folder);
+        Assert.True(Host.WaitForMain());
+        EngineHost.Wait(0.4f);
+        return folder;
+    }
+
     static string Remind() { return UIManager.Instance.textRemindAuto.GetComponentInChildren<Text>().text; }
 
     static void SetTownHall(int templateId) { GameDataManager.GetTownHall().structureData.templateId = templateId; }
@@ -46,15 +57,10 @@ public class GameTests
     [Fact]
     public void ASavedTownLoadsAndItsHeroHouseUpgradesFromItsPanel()
     {
-        string folder = NewFolder(), town = Path.Combine(Application.streamingAssetsPath, "..", "example", "town");
-        Directory.CreateDirectory(folder);
-        foreach (string file in Directory.GetFiles(town)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-        Host.Boot(folder);
-        Assert.True(Host.WaitForMain());
+        string folder = StartTown();
         Assert.Equal(5, GameDataManager.buildings.Count);
         Assert.Equal(1000, GameMain.player.goldCoin);
         Assert.True(UIManager.Instance.IsUIOpenByName(task_vip_button.UINAME));
-        EngineHost.Wait(0.4f);
         Host.Command("click build_herohouse_1");
         Host.Command("click Btn_Upgrade");
         Host.Command("click btn_Ok");
@@ -180,6 +186,42 @@ public class GameTests
         UIManager.Instance.ShowPreviewText("preview", 1);
         Assert.True(UIManager.Instance.text_Preview[1].gameObject.activeSelf);
         Assert.False(UIManager.Instance.text_Preview[0].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FarmAndCakeShopTapsOpenTheirPanelsAndOnlyOneAtATime()
+    {
+        StartTown();
+        Host.Command("click build_farm_1");
+        Host.Command("click build_cakeshop_1");
+        Assert.Equal(StructureTemplateManager.GetBuildingData(501).GetName(), UIManager.Instance.GetUI("UI_build_production").GetComponent<UI_build_production>().text_name.text);
+        Assert.Null(UIManager.Instance.GetUI("UI_build_factory"));
+        UIManager.Instance.CloseUI("UI_build_production");
+        EngineHost.Wait(0.4f);
+        Host.Command("click build_cakeshop_1");
+        Assert.NotNull(UIManager.Instance.GetUI("UI_build_factory"));
+    }
+
+    [Fact]
+    public void RemindersHideAfterASecondTipsListTheItemAndGrayIsUndone()
+    {
+        StartGame();
+        UIManager ui = UIManager.Instance;
+        ui.ShowCommonRemind("title", 1, "a\\nb", "content", Vector3.zero);
+        ui.ShowRemind_Produce("farm", "", "content", Vector3.zero);
+        Assert.Equal("a\nb", ui.RemindCommon.transform.GetChild(1).GetComponent<Text>().text);
+        Assert.False(ui.remind_factory_Buss.transform.GetChild(1).gameObject.activeSelf);
+        EngineHost.Wait(1.05f);
+        Assert.False(ui.RemindCommon.activeSelf);
+        Assert.False(ui.remind_factory_Buss.activeSelf);
+        ui.ShowGetItemTip(BuoyancyPromptManager.itemTipType.item, "1001", "wood", 5);
+        Assert.Contains(ui.GetUI("ui_build_hint_common").GetComponentsInChildren<Text>(), t => t.text == "wood x5");
+        Image image = ui.BtnAddCoins.image;
+        Material normal = image.material;
+        ui.SetImageGray(image);
+        Assert.Same(ui.GrayMaterail, image.material);
+        ui.SetImageNormal(image);
+        Assert.Same(normal, image.material);
     }
 
     [Fact]
