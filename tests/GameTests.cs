@@ -117,6 +117,10 @@ public class GameTests
     public void PanelsOpenOnceAndCloseRestoresBuildingClicksLater()
     {
         StartGame();
+        UIManager.Instance.ShowLoadingWindow(3);
+        Assert.True(UIManager.Instance.CanClickBuilding);
+        UIManager.Instance.ClickExtendArea();
+        Assert.NotNull(UIManager.Instance.GetUI(UI_map_extend.UINAME));
         UIManager.Instance.OpenUI("UI_set");
         UIManager.Instance.OpenUI("UI_set");
         Assert.Single(UIManager.Instance.GetComponentsInChildren<UI_set>(true));
