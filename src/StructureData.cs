@@ -5,7 +5,7 @@ public class StructureData
 {
     public int instanceId;
     public int templateId;
-    public int level = 1;
+    public int level { get { return GetBuildingTemplate().Level; } }
     /// <summary>
     /// Grid cell of the building's corner and its size in cells.
     /// </summary>
@@ -84,6 +84,5 @@ public class StructureData
     {
         BuildingTemplate next = GetNextLevelTemplate();
         templateId = next.id;
-        level = next.Level;
     }
 }

@@ -105,7 +105,6 @@ public class PanelTests
         update.Click_OK();
         Assert.Equal(0, house.State_Animation);
         GameDataManager.GetTownHall().structureData.templateId = 1302;
-        GameDataManager.GetTownHall().structureData.level = 2;
         GameMain.player.goldCoin = 600;
         GameMain.player.bag.AddItem(1001, 10);
         GameMain.player.bag.AddItem(1002, 5);
