@@ -44,14 +44,13 @@ public class GameMain : MonoBehaviour
     }
 
     /// <summary>
-    /// The VIP task (quest 2000) shows on its own button, which leaves the buildings tappable.
+    /// The VIP task (quest 2000) shows on its own button.
     /// </summary>
     void GetQuest(object sender, QuestEventArgs e)
     {
         if (e.questID != 2000)
             return;
         UIManager.Instance.OpenUI(task_vip_button.UINAME);
-        UIManager.Instance.DelayClick();
         task_vip_button.Instance.Init(QuestionManager.Instance.dictionary[e.questID]);
     }
 

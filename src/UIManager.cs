@@ -1047,10 +1047,10 @@ public class UIManager : MonoBehaviour {
 
     /// <summary>
     /// CanClickBuilding is cleared before the early return, so opening an already open panel still
-    /// blocks building clicks. UI_Guide, task_main_button and UI_Loading are exempt.
+    /// blocks building clicks. UI_Guide, task_main_button, task_vip_button and UI_Loading are exempt.
     /// </summary>
     public void OpenUI(string name) {
-        if (!name.Equals("UI_Guide")&&! name.Equals("task_main_button") && !name.Equals("UI_Loading"))
+        if (!name.Equals("UI_Guide")&&! name.Equals("task_main_button") && !name.Equals("task_vip_button") && !name.Equals("UI_Loading"))
         {
             CanClickBuilding = false;
         }
