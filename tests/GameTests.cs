@@ -151,15 +151,19 @@ public class GameTests
     }
 
     [Fact]
-    public void DoubleCoinAdNeedsACakeShopThenCountsDown()
+    public void DoubleCoinAdNeedsACakeShopThenCountsDownAndCountsForTheAdQuest()
     {
         StartGame();
+        QuestionInstance daily = new QuestionInstance(204);
+        GameMain.player.AddQuestion(daily);
+        QuestionManager.Instance.GetQeust(daily);
         UIManager.Instance.ClickAdsDoubleCoinBtn();
         Assert.Equal(0, GameConfig.DoubleCoinsTime);
         GameMain.player.haveCakeShop = 1;
         UIManager.Instance.ClickAdsDoubleCoinBtn();
         Host.Command("click btn_ok");
         Assert.Equal(GameConfig.doubleCoinsTime, GameConfig.DoubleCoinsTime);
+        Assert.True(daily.questConditions[0].isFinished());
         EngineHost.Wait(2.05f);
         Assert.Equal(GameConfig.doubleCoinsTime - 2, GameConfig.DoubleCoinsTime);
     }
@@ -175,14 +179,16 @@ public class GameTests
     }
 
     [Fact]
-    public void GiftButtonFollowsTheGiftListAndModesHideThroughCanvasGroups()
+    public void GiftButtonFollowsTheServedGiftListAndModesHideThroughCanvasGroups()
     {
+        string served = LocalServer.giftListFile;
+        LocalServer.giftListFile = NewFolder() + ".json";
+        File.WriteAllText(LocalServer.giftListFile, "[]");
         StartGame();
+        LocalServer.giftListFile = served;
         Assert.False(UIManager.Instance.NoviceGiftGo.activeSelf);
-        GameDataManager.giftList.Add(new GiftSaveStruct { id = 1001, count = 1 });
-        UIManager.Instance.CheckGiftBtnState();
+        StartGame();
         Assert.True(UIManager.Instance.NoviceGiftGo.activeSelf);
-        GameDataManager.giftList.Clear();
         UIManager.Instance.SetBattleNeedHideUI(false);
         Assert.Equal(0, UIManager.Instance.BattleNeedHideUI[0].GetComponent<CanvasGroup>().alpha);
         UIManager.Instance.SetHideUIByEditorMode(true);

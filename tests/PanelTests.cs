@@ -12,22 +12,30 @@ public class PanelTests
     static StructureData Building(GameConfig.SMALLTYPES type) { return GameDataManager.buildings.Find(b => b.GetBuildingTemplate().smallType == (int)type); }
     static int BagTotal() { return GameMain.player.bag.grids.Sum(g => g.count); }
 
-    // issue 7
+    // issues 7, 16
     [Fact]
-    public void WheelSpinsAndVideoSpinAddARewardEach()
+    public void EveryWheelSlotAddsItsItemAndCountsForTheDailySpinQuest()
     {
         StartGame();
         GameDataManager.GetTownHall().structureData.templateId = 1303;
+        QuestionInstance daily = new QuestionInstance(203);
+        GameMain.player.AddQuestion(daily);
+        QuestionManager.Instance.GetQeust(daily);
         Host.Command("click btnWheel");
-        UI_Luckyturntable wheel = Panel<UI_Luckyturntable>(UI_Luckyturntable.UINAME);
-        wheel.StartPlay();
-        EngineHost.Wait(8);
-        Assert.True(BagTotal() > 0);
-        int afterFirst = BagTotal();
-        Host.Command("click btnVideo");
-        EngineHost.Wait(8);
-        Assert.True(BagTotal() > afterFirst);
-        Assert.Equal(28, LocalServer.wheelCounts[NetworkManager.uuid]);
+        int[] slots = LocalServer.wheelSlots.Split(':').Select(int.Parse).ToArray();
+        IEnumerable<int> slotIndexes = Enumerable.Range(0, slots.Length / 2);
+        HashSet<int> won = new HashSet<int>();
+        for (int spin = 1; won.Count < slots.Length / 2; spin++)
+        {
+            int[] before = slotIndexes.Select(i => GameMain.player.bag.GetItemCountByTemplateId(slots[2 * i])).ToArray();
+            daily.ResetQuestion();
+            Host.Command("click btnVideo");
+            EngineHost.Wait(16);
+            int slot = slotIndexes.Single(i => GameMain.player.bag.GetItemCountByTemplateId(slots[2 * i]) == before[i] + slots[2 * i + 1]);
+            won.Add(slot);
+            Assert.True(daily.questConditions[0].isFinished());
+            Assert.Equal(30 - spin, LocalServer.wheelCounts[NetworkManager.uuid]);
+        }
         Host.Command("click btnClose");
         Assert.Null(UIManager.Instance.GetUI(UI_Luckyturntable.UINAME));
     }

@@ -1,14 +1,15 @@
-// Stand-in for the game server: answers the localhost URLs of GlobalSetting from memory.
+// Stand-in for the game server: answers the localhost URLs of GlobalSetting from memory, the gift list from giftlist.json beside it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 public static class LocalServer
 {
     public static Dictionary<string, int> wheelCounts = new Dictionary<string, int>();
-    public static string wheelSlots = "1001:5:1002:1:1003:2:1004:3:1005:1:1006:2:1007:1:1008:4";
+    public static string wheelSlots = "1001:5:1002:1:1003:2:1101:3:1102:1:1025:2:2001:1:2002:4";
     public static HashSet<string> codes = new HashSet<string> { "GIFT2024" };
     public static HashSet<string> usedCodes = new HashSet<string>();
-    public static string giftList = "[]";
+    public static string giftListFile = Path.Combine(UnityEngine.Application.dataPath, "stubs", "Servers", "giftlist.json");
     static Random random = new Random(1);
 
     public static string Handle(string url, string postBody)
@@ -35,7 +36,7 @@ public static class LocalServer
                 if (!usedCodes.Add(uuid + ":" + code)) return "2";
                 return "1";
             case "/gift/list":
-                return giftList;
+                return File.ReadAllText(giftListFile);
             case "/time":
                 return DateTimeOffset.Now.ToUnixTimeSeconds().ToString();
             case "/uuid":
