@@ -2,8 +2,11 @@
 // scene objects its prefabs would hold, the frame loop, and typed commands.
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Host
 {
@@ -55,7 +58,28 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one typed command: click NAME, wait SECONDS, show, quit. Returns what to print.
+    /// What a prefab's button or event trigger does: calls a public method of a component on the object with at most one
+    /// fixed argument, text, whole number, decimal, true/false or a GameObject by name.
+    /// </summary>
+    static bool Call(string objectName, string method, string arg)
+    {
+        foreach (Component c in EngineHost.Find(objectName).SelectMany(g => g.GetComponents<Component>()))
+        {
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            if (m == null) continue;
+            Type type = arg == null ? null : m.GetParameters()[0].ParameterType;
+            object value = type == null ? null : type == typeof(GameObject) ? EngineHost.Find(arg).FirstOrDefault()
+                : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+            try { m.Invoke(c, type == null ? null : new[] { value }); }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Runs one typed command: click NAME, call OBJECT METHOD [ARG], type NAME TEXT, wait SECONDS, show, quit.
+    /// Returns what to print.
     /// </summary>
     public static string Command(string line)
     {
@@ -66,6 +90,18 @@ public static class Host
                 bool clicked = EngineHost.Click(parts[1]) || TapBuilding(parts[1]);
                 EngineHost.Step();
                 return clicked ? "" : "no button " + parts[1];
+            case "call":
+                string[] call = parts[1].Split(' ', 3);
+                bool called = Call(call[0], call[1], call.Length > 2 ? call[2] : null);
+                EngineHost.Step();
+                return called ? "" : "no method " + parts[1];
+            case "type":
+                string[] typed = parts[1].Split(' ', 2);
+                InputField field = EngineHost.Find(typed[0]).SelectMany(g => g.GetComponents<InputField>()).FirstOrDefault();
+                if (field == null) return "no input field " + typed[0];
+                field.text = typed.Length > 1 ? typed[1] : "";
+                field.onEndEdit.Invoke(field.text);
+                return "";
             case "wait":
                 EngineHost.Wait(float.Parse(parts[1]));
                 return "";
@@ -75,6 +111,6 @@ public static class Host
                 Application.Quit();
                 return "";
         }
-        return "commands: click NAME, wait SECONDS, show, quit";
+        return "commands: click NAME, call OBJECT METHOD [ARG], type NAME TEXT, wait SECONDS, show, quit";
     }
 }

@@ -309,6 +309,7 @@ public class UI_Luckyturntable : UIBase
 
     private void SetHintEnabled(bool enable)
     {
+        UIManager.Instance.RemindCommon.SetActive(enable);
     }
 
     public void OnPointerDown(GameObject go)

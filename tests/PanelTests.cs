@@ -143,38 +143,80 @@ public class PanelTests
     public void RedeemCodeGoesToTheServerAndShowsItsAnswer()
     {
         StartGame();
-        UIManager.Instance.OpenUI(UI_set.UINAME);
-        EngineHost.Step();
-        UI_set set = Panel<UI_set>(UI_set.UINAME);
-        set.input_gamecode.text = "";
+        Host.Command("call UIManager OpenUI UI_set");
+        Host.Command("click ConversionCode/Child3");
         Host.Command("click btnGetReward");
         Assert.Equal(TextConstant.gamecodewarnninghint0, Remind());
-        set.input_gamecode.text = "GIFT2024";
+        Host.Command("type input_gamecode GIFT2024");
         Host.Command("click btnGetReward");
         Assert.Equal(TextConstant.gamecodewarnninghint1, Remind());
+        Assert.False(Panel<UI_set>(UI_set.UINAME).panel_Code.activeSelf);
+        Host.Command("click ConversionCode/Child3");
         Host.Command("click btnGetReward");
         Assert.Equal(TextConstant.gamecodewarnninghint2, Remind());
     }
 
     [Fact]
-    public void SettingsTogglesSwitchMusicAndSound()
+    public void SettingsSwitchSoundAndLanguageShowHelpResetTheAccountAndClose()
     {
         StartGame();
-        UIManager.Instance.OpenUI(UI_set.UINAME);
-        EngineHost.Step();
-        foreach (Toggle toggle in UIManager.Instance.GetUI(UI_set.UINAME).GetComponentsInChildren<Toggle>())
-            toggle.isOn = false;
+        GameMain.player.goldCoin = 700;
+        GameMain.player.diamond = 9;
+        GameMain.player.bag.AddItem(1001, 3);
+        Host.Command("call UIManager OpenUI UI_set");
+        UI_set set = Panel<UI_set>(UI_set.UINAME);
+        Host.Command("click Music");
+        Host.Command("click Sound");
         Assert.False(GameConfig.IsMusicOn);
         Assert.False(GameConfig.IsSoundOn);
+        Host.Command("click ChooseLanguage/Child3");
+        Host.Command("click lanItem(Clone)/Child2#2");
+        Assert.Equal("Switched to English, restarting the game will take effect.", UIManager.Instance.textRemindAuto.GetComponentInChildren<Text>().text);
+        Host.Command("click GamesHelp/Child3");
+        Host.Command("click 1/Child1");
+        Host.Command("click 2/Child1");
+        Assert.Equal(UI_set.gameHelpConfig.GetConfig(2).GetContents(), set.gameHelpTextContentsList.text);
+        Host.Command("click PayTips/Child3");
+        Assert.NotEmpty(GameDataManager.buildings);
+        Host.Command("click btn_ok");
+        Assert.Equal((700, 9, 0), (GameMain.player.goldCoin, GameMain.player.diamond, BagTotal()));
+        Assert.Empty(GameDataManager.buildings);
+        Assert.Contains("\"buildings\":[]", System.IO.File.ReadAllText(GlobalSetting.PATH_LOCAL_WRITE + "gamedata.json"));
+        Assert.Equal(TextConstant.resetaccountsucchint, Panel<UI_hint_common>(UI_hint_common.UINAME).text_content.text);
+        UIManager.Instance.SetCanvaseGroupEnabled(UI_MainMenu_Bottom.Instance.gameObject, false);
+        Host.Command("click btn_Close");
+        Assert.False(set.languagePanel.activeSelf);
+        Host.Command("click btn_Close");
+        Assert.Null(UIManager.Instance.GetUI(UI_set.UINAME));
+        Assert.Equal(1, UI_MainMenu_Bottom.Instance.GetComponent<CanvasGroup>().alpha);
     }
 
     [Fact]
-    public void DrawingPanelClosesOnOk()
+    public void DrawingMaterialHintShowsWhileHeldAndSellOrCloseClosesThePanel()
     {
         StartGame();
-        UIManager.Instance.OpenUI(UI_use_drawing.UINAME);
-        EngineHost.Step();
-        Panel<UI_use_drawing>(UI_use_drawing.UINAME).ClickOK();
+        Host.Command("call UIManager OpenUI UI_use_drawing");
+        UI_use_drawing drawing = Panel<UI_use_drawing>(UI_use_drawing.UINAME);
+        Host.Command("call UI_use_drawing(Clone) OnPointerDown UI_use_drawing(Clone)/Content/1");
+        Assert.True(drawing.GoHint.activeSelf);
+        Host.Command("call UI_use_drawing(Clone) OnPointerUp UI_use_drawing(Clone)/Content/1");
+        Assert.False(drawing.GoHint.activeSelf);
+        Host.Command("click BtnSell");
         Assert.Null(UIManager.Instance.GetUI(UI_use_drawing.UINAME));
+        Host.Command("call UIManager OpenUI UI_use_drawing");
+        Host.Command("click BtnClose");
+        Assert.Null(UIManager.Instance.GetUI(UI_use_drawing.UINAME));
+    }
+
+    [Fact]
+    public void WheelSlotHintShowsTheItemWhileHeld()
+    {
+        StartGame();
+        GameDataManager.GetTownHall().structureData.templateId = 1303;
+        Host.Command("click btnWheel");
+        Host.Command("call UI_Luckyturntable(Clone) OnPointerDown 1025");
+        Assert.Contains(ItemTemplateManager.GetGameItemTemplate(1025).name, UIManager.Instance.RemindCommon.GetComponentInChildren<Text>().text);
+        Host.Command("call UI_Luckyturntable(Clone) OnPointerUp 1025");
+        Assert.False(UIManager.Instance.RemindCommon.activeSelf);
     }
 }

@@ -66,27 +66,54 @@ namespace UnityEngine
             for (int i = Mathf.CeilToInt(seconds / Time.fixedDeltaTime - 1e-3f); i > 0 && !QuitRequested; i--) Step();
         }
 
+        /// <summary>
+        /// The shown objects whose path is NAME or ends in /NAME, in show order; NAME#K keeps the K-th of them.
+        /// </summary>
+        public static List<GameObject> Find(string name)
+        {
+            string[] parts = name.Split('#');
+            List<GameObject> found = AllObjects().Where(g => Shown(g) && (PathOf(g) == parts[0] || PathOf(g).EndsWith("/" + parts[0]))).ToList();
+            return parts.Length > 1 ? found.Skip(int.Parse(parts[1]) - 1).Take(1).ToList() : found;
+        }
+
+        /// <summary>
+        /// A tap: the first found object with an enabled, interactable Button clicks it, or with a Toggle flips it.
+        /// </summary>
         public static bool Click(string name)
         {
-            Button b = AllObjects().Where(g => g.name == name && g.activeInHierarchy)
-                .Select(g => g.components.OfType<Button>().FirstOrDefault()).FirstOrDefault(x => x != null && x.enabled && x.IsInteractable());
-            if (b == null) return false;
-            b.onClick.Invoke();
-            return true;
+            Selectable s = Find(name).SelectMany(g => g.components.OfType<Selectable>()).FirstOrDefault(x => (x is Button || x is Toggle) && x.enabled && x.IsInteractable());
+            if (s is Button b) b.onClick.Invoke();
+            else if (s is Toggle t) t.isOn = !t.isOn;
+            return s != null;
         }
 
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (GameObject g in AllObjects().Where(g => g.activeInHierarchy))
+            foreach (GameObject g in AllObjects().Where(Shown))
             {
                 sb.Append(new string(' ', 2 * (PathOf(g).Count(ch => ch == '/')))).Append(g.name);
                 if (g.components.OfType<Button>().Any()) sb.Append(" [Button]");
+                Toggle toggle = g.components.OfType<Toggle>().FirstOrDefault();
+                if (toggle != null) sb.Append(toggle.isOn ? " [Toggle on]" : " [Toggle off]");
+                Image image = g.components.OfType<Image>().FirstOrDefault();
+                if (image != null && image.fillAmount < 1) sb.Append(" fill ").Append(image.fillAmount.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture));
                 Text t = g.components.OfType<Text>().FirstOrDefault();
                 if (t != null && t.enabled && t.text != "") sb.Append(": ").Append(t.text.Replace("\n", " "));
                 sb.AppendLine();
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// Active and not faded out by an enabled CanvasGroup with alpha 0 on it or above it.
+        /// </summary>
+        static bool Shown(GameObject g)
+        {
+            if (!g.activeInHierarchy) return false;
+            for (Transform t = g.transform; t != null; t = t.par)
+                if (t.GetComponents<CanvasGroup>().Any(c => c.enabled && c.alpha <= 0)) return false;
+            return true;
         }
 
         static bool Alive(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
