@@ -68,9 +68,8 @@ public static class Host
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null) continue;
             Type type = arg == null ? null : m.GetParameters()[0].ParameterType;
-            object value = type == null ? null : type == typeof(GameObject) ? EngineHost.Find(arg).FirstOrDefault()
-                : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-            try { m.Invoke(c, type == null ? null : new[] { value }); }
+            object[] args = type == null ? null : new[] { type == typeof(GameObject) ? EngineHost.Find(arg).FirstOrDefault() : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) };
+            try { m.Invoke(c, args); }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
             return true;
         }

@@ -72,7 +72,7 @@ namespace UnityEngine
         public static List<GameObject> Find(string name)
         {
             string[] parts = name.Split('#');
-            List<GameObject> found = AllObjects().Where(g => Shown(g) && (PathOf(g) == parts[0] || PathOf(g).EndsWith("/" + parts[0]))).ToList();
+            List<GameObject> found = AllObjects().Where(g => Shown(g) && ("/" + PathOf(g)).EndsWith("/" + parts[0])).ToList();
             return parts.Length > 1 ? found.Skip(int.Parse(parts[1]) - 1).Take(1).ToList() : found;
         }
 
