@@ -167,8 +167,14 @@ public class PanelTests
         UI_set set = Panel<UI_set>(UI_set.UINAME);
         Host.Command("click Music");
         Host.Command("click Sound");
-        Assert.False(GameConfig.IsMusicOn);
-        Assert.False(GameConfig.IsSoundOn);
+        Host.Command("click btn_Close");
+        EngineHost.Wait(1);
+        Host.Command("call UIManager OpenUI UI_set");
+        set = Panel<UI_set>(UI_set.UINAME);
+        Assert.False(GameConfig.IsMusicOn || GameConfig.IsSoundOn);
+        string shown = Host.Command("show");
+        Assert.Contains("Music [Toggle off]", shown);
+        Assert.Contains("Sound [Toggle off]", shown);
         Host.Command("click ChooseLanguage/Child3");
         Host.Command("click lanItem(Clone)/Child2#2");
         Assert.Equal("Switched to English, restarting the game will take effect.", UIManager.Instance.textRemindAuto.GetComponentInChildren<Text>().text);
@@ -189,6 +195,11 @@ public class PanelTests
         Host.Command("click btn_Close");
         Assert.Null(UIManager.Instance.GetUI(UI_set.UINAME));
         Assert.Equal(1, UI_MainMenu_Bottom.Instance.GetComponent<CanvasGroup>().alpha);
+        Host.Boot(Application.persistentDataPath);
+        EngineHost.Wait(1);
+        Host.Command("click btnRetry");
+        Assert.True(Host.WaitForMain());
+        Assert.False(GameConfig.IsMusicOn);
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -401,19 +402,40 @@ namespace UnityEngine
         public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed " + message); }
     }
 
+    /// <summary>
+    /// Kept as a device keeps them: in one file of the write folder, read on the first use there and written on each change.
+    /// </summary>
     public static class PlayerPrefs
     {
-        internal static Dictionary<string, object> data = new Dictionary<string, object>();
-        public static void SetInt(string key, int value) { data[key] = value; }
-        public static void SetFloat(string key, float value) { data[key] = value; }
-        public static void SetString(string key, string value) { data[key] = value; }
+        internal static string loadedFrom;
+        static Dictionary<string, object> values = new Dictionary<string, object>();
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+        static Dictionary<string, object> data
+        {
+            get
+            {
+                if (loadedFrom == FilePath) return values;
+                loadedFrom = FilePath;
+                values = !File.Exists(FilePath) ? new Dictionary<string, object>() : System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                    .ToDictionary(p => p.Key, p => p.Value[0] == 'i' ? int.Parse(p.Value.Substring(1), CultureInfo.InvariantCulture) : p.Value[0] == 'f' ? float.Parse(p.Value.Substring(1), CultureInfo.InvariantCulture) : (object)p.Value.Substring(1));
+                return values;
+            }
+        }
+        static void Set(string key, object value) { data[key] = value; Save(); }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return data.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0) { return data.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return data.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return data.ContainsKey(key); }
-        public static void DeleteKey(string key) { data.Remove(key); }
-        public static void DeleteAll() { data.Clear(); }
-        public static void Save() { }
+        public static void DeleteKey(string key) { data.Remove(key); Save(); }
+        public static void DeleteAll() { data.Clear(); Save(); }
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(data.ToDictionary(p => p.Key, p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
+        }
     }
 
     public class Texture : Object { public int width = 100, height = 100; }

@@ -30,7 +30,7 @@ namespace UnityEngine
             roots.Clear(); destroyQueue.Clear(); routines.Clear();
             pendingScene = null; sceneIndex = 0; QuitRequested = false;
             Time.frames = 0; Time.timeScale = 1;
-            Resources.cache.Clear(); PlayerPrefs.data.Clear();
+            Resources.cache.Clear(); PlayerPrefs.loadedFrom = null;
         }
 
         public static void Step()
@@ -285,6 +285,7 @@ namespace UnityEngine
         {
             Component c = g.AddComponent(t);
             if (c is Button) BlankChild(g.transform, "Text").AddComponent<Text>();
+            if (c is Toggle toggle) toggle.SetIsOnWithoutNotify(true);
             return c;
         }
 
