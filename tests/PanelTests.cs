@@ -164,13 +164,12 @@ public class PanelTests
         GameMain.player.diamond = 9;
         GameMain.player.bag.AddItem(1001, 3);
         Host.Command("call UIManager OpenUI UI_set");
-        UI_set set = Panel<UI_set>(UI_set.UINAME);
         Host.Command("click Music");
         Host.Command("click Sound");
         Host.Command("click btn_Close");
         EngineHost.Wait(1);
         Host.Command("call UIManager OpenUI UI_set");
-        set = Panel<UI_set>(UI_set.UINAME);
+        UI_set set = Panel<UI_set>(UI_set.UINAME);
         Assert.False(GameConfig.IsMusicOn || GameConfig.IsSoundOn);
         string shown = Host.Command("show");
         Assert.Contains("Music [Toggle off]", shown);

@@ -414,9 +414,10 @@ namespace UnityEngine
         {
             get
             {
-                if (loadedFrom == FilePath) return values;
-                loadedFrom = FilePath;
-                values = !File.Exists(FilePath) ? new Dictionary<string, object>() : System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                string file = FilePath;
+                if (loadedFrom == file) return values;
+                loadedFrom = file;
+                values = !File.Exists(file) ? new Dictionary<string, object>() : System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))
                     .ToDictionary(p => p.Key, p => p.Value[0] == 'i' ? int.Parse(p.Value.Substring(1), CultureInfo.InvariantCulture) : p.Value[0] == 'f' ? float.Parse(p.Value.Substring(1), CultureInfo.InvariantCulture) : (object)p.Value.Substring(1));
                 return values;
             }
