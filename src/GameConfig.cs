@@ -14,7 +14,7 @@ public static class GameConfig
         GotEquip_Cross, GotEquip_Ring, GotEquip_Shoe, GotEquip_Weapon, GotGoldCoinFromBank, GotHero, GotStructureSpeedup,
         HeroBreach, HeroEnterBusi, HeroEnterFactory, HeroUpgrateLevel, MysticBuyCount, OnhookUseStrength, ProduceItemCount,
         ProduceSpeedup, RecoverSpeedupStrength, RecoverStrength, TechAdded, UsedItem, UserLogin, AdsOnhookDoubleReward,
-        AdsRefreshTavern, AdsStructureSpeedup
+        AdsRefreshTavern, AdsStructureSpeedup, HasWeapon_Quality
     }
 
     public static string[] loadingTipStr;

@@ -495,15 +495,16 @@ public class QuestionInstance
                 {
                     cdt.isFinish = 1;
                     // On opening, trigger-27 and trigger-40 conditions are seeded from the current
-                    // map copy and buildings, as the constructor does for ungated ones. Each
-                    // qualifying building adds one, capped at target.
+                    // map copy and buildings, as the constructor does for ungated ones: a cleared
+                    // map copy meets the target, and each qualifying building adds one, capped at
+                    // target.
                     if (triggers == 27)
                     {
                         int m_id = checkType;
                         MapcopyLevelInstance mcli = GameMain.player.GetMapcopy(m_id);
                         if (mcli != null && mcli.lockState == 2)
                         {
-                            cdt.nowAmount += 1;
+                            cdt.nowAmount = cdt.targetAmount;
                             if (cdt.nowAmount >= cdt.targetAmount)
                             {
                                 cdt.nowAmount = cdt.targetAmount;

@@ -219,20 +219,20 @@ public class QuestionManager : MonoSingletion<QuestionManager>
     {
         int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.GotItem_Gather, itemId);
         AddQuestEvent(id, count);
-        AddEventGameItem(id, count);
+        AddEventGameItem(itemId, count);
         
     }
     public void AddEventRandomGameItem(int itemId, int count)
     {
         int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.GotItem_Random, itemId);
         AddQuestEvent(id, count);
-        AddEventGameItem(id, count);
+        AddEventGameItem(itemId, count);
     }
     public void AddEventMapcopyGameItem(int itemId, int count)
     {
         int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.GotItem_Mapcopy, itemId);
         AddQuestEvent(id, count);
-        AddEventGameItem(id, count);
+        AddEventGameItem(itemId, count);
     }
 
     public void AddHeroUpgrade(int count = 1)
@@ -387,7 +387,6 @@ public class QuestionManager : MonoSingletion<QuestionManager>
     {
         int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.DestroyStructure, structureType);
         AddQuestEvent(id, count);
-        AddQuestEvent(id, count);
     }
     public void AddGetHero(int count = 1)
     {
@@ -421,7 +420,7 @@ public class QuestionManager : MonoSingletion<QuestionManager>
 
     public void AddHaveWeapon_Quality(int star, int count = 1)
     {
-        int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.HasHeroCount_Star, star);
+        int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.HasWeapon_Quality, star);
         AddQuestEvent(id, count);
     }
 

@@ -316,7 +316,7 @@ public class UIManager : MonoBehaviour {
     /// <summary>
     /// Returns a ratio between reference and screen pixels. For example, with a 1080x1920 reference
     /// and matchWidthOrHeight exactly 1, a 960-pixel-high screen gives 1920/960 = 2. A 540-wide
-    /// portrait screen gives 1080/540 = 2, and a 2160-wide landscape screen gives 2160/1080 = 2.
+    /// portrait screen gives 1080/540 = 2, and a 2160-wide landscape screen gives 1080/2160 = 0.5.
     /// </summary>
     public float GetScreenScale()
     {
@@ -329,7 +329,7 @@ public class UIManager : MonoBehaviour {
             return cs.referenceResolution.x / Screen.width;
         }
         else {
-            return Screen.width / cs.referenceResolution.x;
+            return cs.referenceResolution.x / Screen.width;
         }
     }
 

@@ -466,8 +466,14 @@ public class UI_GameInit : MonoBehaviour
             {
                 yield return new WaitForEndOfFrame();
             }
-            string result = uwr2.downloadHandler.text;
-            FileTools.CreateFile(GlobalSetting.PATH_LOCAL_WRITE + GlobalSetting.PackagePathByPlatform + "datafilelist.txt", result);
+            if (uwr2.error != null || uwr2.responseCode != 200)
+            {
+                status = STATE_ERROR;
+                statusChanged = true;
+                yield break;
+            }
+            // The list is kept in memory; WriteNewVersion stores it once every file is in.
+            newFilelistContext = uwr2.downloadHandler.text;
             yield return new WaitForEndOfFrame();
         }
 
@@ -493,6 +499,12 @@ public class UI_GameInit : MonoBehaviour
         filesName.RemoveAt(0);
         StartCoroutine(LoadFile(file, (w) =>
         {
+            if (w.error != null || w.responseCode != 200)
+            {
+                status = STATE_ERROR;
+                statusChanged = true;
+                return;
+            }
             m_DownloadFileCount++;
             ReplaceLocalRes(file, w.downloadHandler.data);
             DownLoadRes();
@@ -615,8 +627,7 @@ public class UI_GameInit : MonoBehaviour
     {
         List<string> filesName = new List<string>();
 
-        FileStream fs = File.Open(GlobalSetting.PATH_LOCAL_WRITE + GlobalSetting.PackagePathByPlatform + "datafilelist.txt", FileMode.Open);
-        StreamReader sr = new StreamReader(fs);
+        StringReader sr = new StringReader(newFilelistContext);
         sr.ReadLine();
         string line;
         while ((line = sr.ReadLine()) != null)
@@ -626,8 +637,6 @@ public class UI_GameInit : MonoBehaviour
         }
         sr.Close();
         sr.Dispose();
-        fs.Close();
-        fs.Dispose();
         return filesName;
     }
 

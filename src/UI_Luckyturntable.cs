@@ -55,7 +55,8 @@ public class UI_Luckyturntable : UIBase
 
     #region
     /// <summary>
-    /// Child 1 of each slot. Its fixed length of 8 sets the wrap point for the stepping in Update.
+    /// Child 1 of each filled slot. Its length, the number of slots in the wheel data, sets the
+    /// wrap point for the stepping in Update.
     /// </summary>
     private GameObject[] mask;
     #endregion
@@ -102,7 +103,7 @@ public class UI_Luckyturntable : UIBase
             if (i > 0)
                 rewardsInfo[i - 1] = result[i];
             }
-        mask = new GameObject[8];
+        mask = new GameObject[rewardsInfo.Length / 2];
         for (int i = 0; i < rewardsInfo.Length / 2; i++)
         {
             GameObject itemGo = rewardsPanel.transform.GetChild(i).gameObject;

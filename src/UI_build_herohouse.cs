@@ -51,8 +51,7 @@ public class UI_build_herohouse : UIBase
     public Button Btn_Upgrade;
 
     /// <summary>
-    /// Cached by Init from the player's hero list and polled by Update; it stays at its last value
-    /// when the house has no hero.
+    /// The hero SetInfo shows, null when the house has no hero; polled by Update.
     /// </summary>
     public HeroData hero;
 
@@ -102,11 +101,11 @@ public class UI_build_herohouse : UIBase
         if (hero != null && hero.IsRestState() && hero.strength < hero.strengthMax)
         {
             // Example: strengthMax 100, strength 70, recoverStrengthValue 10, recoverStrengthTime
-            // 60, restTimer 15 gives needHp 30, RestoreCount 3 and needTime 60*3-15 = 165; the
-            // integer division drops any remainder, so needHp 25 counts only 2 ticks.
+            // 60, restTimer 15 gives needHp 30, RestoreCount 3 and needTime 60*3-15 = 165; a
+            // part of a tick counts as a whole one, so needHp 25 also counts 3 ticks.
             int needHp = hero.strengthMax - hero.strength;
             int perRestore = hero.recoverStrengthValue;
-            int RestoreCount = needHp / perRestore;
+            int RestoreCount = (needHp + perRestore - 1) / perRestore;
             int needTime = hero.recoverStrengthTime * RestoreCount - hero.restTimer;
 
             txt_strengthRevoveryTime.text = this.GetTime(needTime);
@@ -155,25 +154,24 @@ public class UI_build_herohouse : UIBase
 
 
     /// <summary>
-    /// A null hero switches to the no-hero title, removes any spawned model and fills the stat
-    /// fields with placeholders. It reads data, so Init must have run first.
+    /// Any spawned model is removed first. A null hero switches to the no-hero title and fills the
+    /// stat fields with placeholders. It reads data, so Init must have run first.
     /// </summary>
     public void SetInfo(HeroData hero)
     {
+        this.hero = hero;
 
-
+        // Destroy is deferred until the end of the frame, so childCount and the indices stay
+        // stable while this loop walks the children.
+        for (int i = 0; i < heroPos.childCount; i++)
+        {
+            Destroy(heroPos.GetChild(i).gameObject);
+        }
         if (hero == null)
         {
             txt_title.gameObject.SetActive(false);
             this.txt_title1.gameObject.SetActive(false);
             this.txt_title_nohero.gameObject.SetActive(true);
-
-            // Destroy is deferred until the end of the frame, so childCount and the indices stay
-            // stable while this loop walks the children.
-            for (int i = 0; i < heroPos.childCount; i++)
-            {
-                Destroy(heroPos.GetChild(i).gameObject);
-            }
         }
         else
         {
@@ -448,7 +446,8 @@ public class UI_build_hh_submenu_warm : MonoBehaviour
     public void Init(System.Action okAction, System.Action cancelAction, string title, string content)
     {
 
-        // The plain variant shows label child 0 but does not restore the OK button sprite.
+        // The plain variant restores the OK button sprite and shows label child 0.
+        this.btn_ok.image.sprite = this.normalSpriteForOkBtn;
         this.btn_ok.transform.GetChild(1).gameObject.SetActive(false);
         this.btn_ok.transform.GetChild(0).gameObject.SetActive(true);
 

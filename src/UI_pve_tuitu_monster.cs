@@ -203,6 +203,7 @@ public class UI_pve_tuitu_monster : UIBase {
         if (itemInfo==null)
         {
             Debug.Log("gameitem.id  =="+ gameitem.id);
+            return;
         }
         
 
@@ -252,7 +253,8 @@ public class UI_pve_tuitu_monster : UIBase {
         // Loads the prefab named after the soldier's model with a "_UI" suffix. The prefab is
         // placed at the parent's origin and its own scale is multiplied by the factor: 1 for the
         // boss and 0.45 for troops.
-        GameObject modelObj = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI"));
+        GameObject prefab = Resources.Load<GameObject>(GameConfig.ResoucePath + GameConfig.CharactrePath + solider.model + "_UI");
+        GameObject modelObj = prefab == null ? null : GameObject.Instantiate<GameObject>(prefab);
         if (modelObj == null)
         {
             Debug.Log("Obj == null");

@@ -203,7 +203,7 @@ public class UI_set : UIBase
     /// <summary>
     /// Set when the language panel opens, just before the current language's toggle is switched on
     /// in code. OnValueChangeForLanguage reads it to skip the "restart to apply" hint for that one
-    /// event, then clears it.
+    /// event, then clears it; ClickNextPage clears it too, for a toggle that was on already.
     /// </summary>
     bool isOpen;
 
@@ -553,6 +553,7 @@ public class UI_set : UIBase
                     default:
                         break;
                 }
+                isOpen = false;
                 break;
             case SetItemType.SetItemTypeConversionCode:
                 panel_Code.SetActive(true);

@@ -102,7 +102,7 @@ public class UI_use_drawing : UIBase
     "<size=22><color=#ff3115>{0}</color><color=#ffffff>{1}%</color></size>",
     "<size=22><color=#ffde00>{0}</color><color=#ffffff>{1}%</color></size>",
     "<size=22><color=#3cff00>{0}</color><color=#ffffff>{1}%</color></size>",
-    "<size=2><color=#fc00ff>{0}</color><color=#ffffff>{1}%</color></size>"};
+    "<size=22><color=#fc00ff>{0}</color><color=#ffffff>{1}%</color></size>"};
 
     /// <summary>
     /// 图纸材料展示

@@ -857,9 +857,10 @@ public class task_main_button : UIBase {
         }
         else if (QuestAnimationState == STATE_SHOWHAED2)
         {
-            // In state 2 the skipped sub-quest's own visibility rules decide whether the sequence
-            // goes on to portrait 3 or ends at state 0.
+            // In state 2 the third sub-quest's visibility rules decide whether the sequence goes
+            // on to portrait 3 or ends at state 0.
             bool show = false;
+            if (ins.questConditions.Count > 2) qc = ins.questConditions[2];
             if (qc.index == 0 || qc.index == 1)
             {
                 if (qc.preChildIndex == -1 || (qc.index > 0 && qc.preChildIndex > -1 && preChildCon != null && preChildCon.isGotReward()))

@@ -37,6 +37,13 @@ public class GameTests
         return folder;
     }
 
+    internal static QuestCondition Counting(GameConfig.SMALLTYPES type, int param)
+    {
+        QuestionInstance quest = new QuestionInstance { questType = 1 };
+        quest.questConditions.Add(new QuestCondition(MathTools.GetInt((int)type, param), "", 0, 10, 0, -1));
+        return quest.questConditions[0];
+    }
+
     static string Remind() { return UIManager.Instance.textRemindAuto.GetComponentInChildren<Text>().text; }
 
     static void SetTownHall(int templateId) { GameDataManager.GetTownHall().structureData.templateId = templateId; }
@@ -96,14 +103,28 @@ public class GameTests
         string folder = NewFolder();
         Host.Boot(folder);
         Host.WaitForMain();
+        string help = File.ReadAllText(LocalFile("gamehelpconfig"));
+        string server = GlobalSetting.FileServerURL, half = Path.Combine(folder, "half");
+        string listOnly = Path.Combine(half, "hanggamedata", "zalvavia", GlobalSetting.PackagePathByPlatform), list = Path.Combine(listOnly, "datafilelist.txt");
+        Directory.CreateDirectory(listOnly);
+        File.Copy(Path.Combine(server.Substring("file://".Length), "hanggamedata", "zalvavia", GlobalSetting.PackagePathByPlatform, "datafilelist.txt"), list);
         Host.Boot(folder);
-        string server = GlobalSetting.FileServerURL;
-        GlobalSetting.FileServerURL = "file://" + Path.Combine(folder, "missing");
+        GlobalSetting.FileServerURL = "file://" + half;
+        EngineHost.Wait(1);
+        File.Move(list, list + ".away");
+        Host.Command("click btnRetry");
+        EngineHost.Wait(1);
+        Assert.True(GameMain.Instance == null);
+        Assert.True(UI_GameInit.Instance.retryConfirm.activeSelf);
+        File.Move(list + ".away", list);
+        Host.Command("click btnRetry");
         EngineHost.Wait(1);
         Host.Command("click btnRetry");
         EngineHost.Wait(1);
         Assert.True(GameMain.Instance == null);
         Assert.True(UI_GameInit.Instance.retryConfirm.activeSelf);
+        Assert.Equal("1", Version());
+        Assert.Equal(help, File.ReadAllText(LocalFile("gamehelpconfig")));
         GlobalSetting.FileServerURL = server;
         Host.Command("click btnRetry");
         EngineHost.Wait(1);
@@ -287,6 +308,20 @@ public class GameTests
         Assert.Equal(0, tavern.questConditions[0].nowAmount);
         QuestionManager.Instance.GetReward(new QuestEventArgs { questID = 201 });
         Assert.Contains(daily, GameMain.player.questions);
+    }
+
+    [Fact]
+    public void ItemAndWeaponEventsCountForTheirOwnConditions()
+    {
+        StartGame();
+        QuestCondition item = Counting(GameConfig.SMALLTYPES.GotItem, 1001);
+        QuestionManager.Instance.AddEventGatherGameItem(1001, 1);
+        QuestionManager.Instance.AddEventRandomGameItem(1001, 1);
+        QuestionManager.Instance.AddEventMapcopyGameItem(1001, 1);
+        Assert.Equal(3, item.nowAmount);
+        QuestCondition star = Counting(GameConfig.SMALLTYPES.HasHeroCount_Star, 3), weapon = Counting(GameConfig.SMALLTYPES.HasWeapon_Quality, 3);
+        QuestionManager.Instance.AddHaveWeapon_Quality(3);
+        Assert.Equal((0, 1), (star.nowAmount, weapon.nowAmount));
     }
 
     [Fact]

@@ -93,12 +93,22 @@ public class PanelTests
     {
         StartGame();
         StructureData house = Building(GameConfig.SMALLTYPES.HeroHouse);
+        QuestCondition destroyed = GameTests.Counting(GameConfig.SMALLTYPES.DestroyStructure, (int)GameConfig.SMALLTYPES.HeroHouse);
+        GameMain.player.heros.Add(new HeroData { insId = 7, roleModelId = "hero_7" });
+        house.EnterHeroInsId = 7;
+        UIManager.Instance.OpenHeroHouseInfo(UI_build_herohouse.UINAME, house);
         UIManager.Instance.OpenHeroHouseInfo(UI_build_herohouse.UINAME, house);
         EngineHost.Step();
-        Panel<UI_build_herohouse>(UI_build_herohouse.UINAME).Click_Destroy();
+        UI_build_herohouse panel = Panel<UI_build_herohouse>(UI_build_herohouse.UINAME);
+        Assert.Equal(1, panel.heroPos.childCount);
+        panel.Click_ExpelHero();
+        EngineHost.Step();
+        Host.Command("click btnConfirm");
+        panel.Click_Destroy();
         Host.Command("click btn_ok");
         EngineHost.Wait(0.1f);
         Assert.DoesNotContain(house, GameDataManager.buildings);
+        Assert.Equal(1, destroyed.nowAmount);
         Assert.Null(UIManager.Instance.GetUI(UI_build_herohouse.UINAME));
     }
 
@@ -223,10 +233,19 @@ public class PanelTests
     {
         StartGame();
         GameDataManager.GetTownHall().structureData.templateId = 1303;
+        string slots = LocalServer.wheelSlots;
+        LocalServer.wheelSlots = "1025:2:1001:5";
         Host.Command("click btnWheel");
         Host.Command("call UI_Luckyturntable(Clone) OnPointerDown 1025");
         Assert.Contains(ItemTemplateManager.GetGameItemTemplate(1025).name, UIManager.Instance.RemindCommon.GetComponentInChildren<Text>().text);
         Host.Command("call UI_Luckyturntable(Clone) OnPointerUp 1025");
         Assert.False(UIManager.Instance.RemindCommon.activeSelf);
+        int items = BagTotal();
+        Host.Command("click btnVideo");
+        EngineHost.Wait(16);
+        Assert.True(BagTotal() > items);
+        Host.Command("click btnClose");
+        Assert.Null(UIManager.Instance.GetUI(UI_Luckyturntable.UINAME));
+        LocalServer.wheelSlots = slots;
     }
 }

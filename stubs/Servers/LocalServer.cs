@@ -29,7 +29,7 @@ public static class LocalServer
             case "/wheel/result":
                 if (Left(uuid) <= 0) return "99";
                 wheelCounts[uuid] = Left(uuid) - 1;
-                return random.Next(8).ToString();
+                return random.Next(wheelSlots.Split(':').Length / 2).ToString();
             case "/code":
                 string code = q.GetValueOrDefault("code", "");
                 if (!codes.Contains(code)) return "0";
