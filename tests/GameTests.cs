@@ -48,7 +48,7 @@ public class GameTests
 
     static void SetTownHall(int templateId) { GameDataManager.GetTownHall().structureData.templateId = templateId; }
 
-    // issue 4: boot screen
+    // boot screen
     [Fact]
     public void FirstRunCopiesTheDataFilesAndLoadsTheMainScene()
     {
@@ -133,7 +133,7 @@ public class GameTests
         Assert.Equal("2", Version());
     }
 
-    // issue 5: main UI
+    // main UI
     [Fact]
     public void PanelsOpenOnceAndCloseRestoresBuildingClicksLater()
     {
@@ -266,7 +266,7 @@ public class GameTests
         Assert.Contains("\"isGuided\":1", File.ReadAllText(GlobalSetting.PATH_LOCAL_WRITE + GameDataManager.playerFileName));
     }
 
-    // issue 6: quests
+    // quests
     [Fact]
     public void MainQuestProgressesClaimsAndMovesOn()
     {

@@ -12,7 +12,7 @@ public class PanelTests
     static StructureData Building(GameConfig.SMALLTYPES type) { return GameDataManager.buildings.Find(b => b.GetBuildingTemplate().smallType == (int)type); }
     static int BagTotal() { return GameMain.player.bag.grids.Sum(g => g.count); }
 
-    // issues 7, 16
+    // wheel, VIP and friend gift bag
     [Fact]
     public void EveryWheelSlotAddsItsItemAndCountsForTheDailySpinQuest()
     {
@@ -87,7 +87,7 @@ public class PanelTests
         Assert.Equal(5, GameMain.player.bag.GetItemCountByTemplateId(1001));
     }
 
-    // issue 8
+    // hero house, PVE, settings and drawings
     [Fact]
     public void HeroHouseOpensAndIsDestroyedAfterConfirm()
     {
