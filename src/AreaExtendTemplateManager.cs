@@ -34,7 +34,7 @@ public class AreaExtendTemplateManager
     /// <summary>
     /// The template of the area with the given index.
     /// </summary>
-    public static AreaExtend GetMapcopyLevelTemplate(int index)
+    public static AreaExtend GetAreaExtendTemplate(int index)
     {
         AreaExtend t;
         templates.TryGetValue(index, out t);

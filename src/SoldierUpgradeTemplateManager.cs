@@ -55,7 +55,7 @@ public class SoldierUpgradeTemplateManager
             templates[t.id] = t;
     }
 
-    public static GameSoldierUpgradeTemplate GetGameItemTemplate(int id)
+    public static GameSoldierUpgradeTemplate GetSoldierUpgradeTemplate(int id)
     {
         GameSoldierUpgradeTemplate t;
         templates.TryGetValue(id, out t);

@@ -535,7 +535,7 @@ public class UIManager : MonoBehaviour {
     public void CheckExtendMap() {
         if (GameMain.player == null) return;
 
-        AreaExtend template = AreaExtendTemplateManager.GetMapcopyLevelTemplate(GameMain.player.OpenAreaIndex + 1);
+        AreaExtend template = AreaExtendTemplateManager.GetAreaExtendTemplate(GameMain.player.OpenAreaIndex + 1);
         if (template == null) return;
         int[] ids = template.GetItemIds();
         int[] count = template.GetItemCount();

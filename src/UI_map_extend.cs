@@ -27,7 +27,7 @@ public class UI_map_extend : UIBase
 
     public void Init()
     {
-        template = AreaExtendTemplateManager.GetMapcopyLevelTemplate(GameMain.player.OpenAreaIndex + 1);
+        template = AreaExtendTemplateManager.GetAreaExtendTemplate(GameMain.player.OpenAreaIndex + 1);
         if (template == null)
         {
             text_needItems.text = "";

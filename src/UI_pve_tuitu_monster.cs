@@ -98,7 +98,7 @@ public class UI_pve_tuitu_monster : UIBase {
         // With ChapterNumber 2, mapcopyNum 5 and name "Forest", the title reads "2-5 Forest".
         TxtTitle.text = template.ChapterNumber + "-" + template.mapcopyNum + " " + template.name;
 
-        GameSoldierUpgradeTemplate BossInfo = SoldierUpgradeTemplateManager.GetGameItemTemplate(template.bossid);
+        GameSoldierUpgradeTemplate BossInfo = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(template.bossid);
         // If no soldier template exists for bossid, the placeholder text is shown and no boss
         // model is created.
         if (BossInfo!=null)
@@ -144,7 +144,7 @@ public class UI_pve_tuitu_monster : UIBase {
                 int id = template.Monsters[i].id;
                 int count = template.Monsters[i].count;
 
-                int heropowervalue = SoldierUpgradeTemplateManager.GetGameItemTemplate(id).GetSoldierData().GetHeroPowerValue();
+                int heropowervalue = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(id).GetSoldierData().GetHeroPowerValue();
                 totalvalue += heropowervalue * count;
             }
         }
@@ -152,7 +152,7 @@ public class UI_pve_tuitu_monster : UIBase {
         // in those cases the boss adds nothing.
         if(template.bossid!=0&&template.bossid!=-1)
         {
-            GameSoldierUpgradeTemplate data = SoldierUpgradeTemplateManager.GetGameItemTemplate(template.bossid);
+            GameSoldierUpgradeTemplate data = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(template.bossid);
             if (data!=null)
             {
                 int bosspropercalue = data.GetSoldierData().GetHeroPowerValue();
@@ -223,7 +223,7 @@ public class UI_pve_tuitu_monster : UIBase {
         // hides it and blanks both texts.
         if (monster != null)
         {
-            SoldierData soliders = SoldierUpgradeTemplateManager.GetGameItemTemplate(monster.id).GetSoldierData();
+            SoldierData soliders = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(monster.id).GetSoldierData();
             int num = monster.count;
             string name = soliders.name;
             CreateSoliderModle(soliders, SoliderAct, 0.45f);
