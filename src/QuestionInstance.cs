@@ -100,10 +100,10 @@ public class QuestionInstance
             {
                 // Triggers 29, 55, 56 and 57 keep the template's relation index unchanged and
                 // start with zero progress; nothing is seeded from game state for them.
-                case 29:
-                case 56:
-                case 57:
-                case 55:
+                case (int)GameConfig.SMALLTYPES.GotItem:
+                case (int)GameConfig.SMALLTYPES.GotItem_Random:
+                case (int)GameConfig.SMALLTYPES.GotItem_Mapcopy:
+                case (int)GameConfig.SMALLTYPES.GotItem_Gather:
                     int checkType = questTemp.childQuestParams[i];
                     int target = questTemp.childQuestValues[i];
                     int structureType = MathTools.GetInt(trigger, checkType);
@@ -129,7 +129,7 @@ public class QuestionInstance
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                     }
-                    else if (trigger == 54)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.MoveStructureNearRoad)
                     {
                         // Progress starts at 1 when the structure already sits beside a road, so a
                         // target of 1 is met at creation.
@@ -139,7 +139,7 @@ public class QuestionInstance
                         }
                         trigger = MathTools.GetInt(trigger, checkType);
                     }
-                    else if (trigger == 46)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.UnlockProduct)
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                         if (LocalDataManager.openProductIds.Contains(checkType))
@@ -147,7 +147,7 @@ public class QuestionInstance
                             nowAmount = 1;
                         }
                     }
-                    else if (trigger == 27)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.MapcopyFightSucc)
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                         // A map copy whose lockState is 2 counts as done, so progress jumps
@@ -158,11 +158,11 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 28)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.OnhookCount)
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                     }
-                    else if (trigger == 24)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.HasHeroCount_Quality)
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                         // Progress is seeded from the current hero count and capped at target; for
@@ -173,7 +173,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 25)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.HasHeroCount_Star)
                     {
                         trigger = MathTools.GetInt(trigger, checkType);
                         nowAmount = GameMain.player.GetHeroCountByStars(checkType);
@@ -182,7 +182,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 19)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.CenterLevel)
                     {
                         // The required value moves into the id and target becomes 1, so one
                         // matching event completes the condition. QuestionManager.CheckNextQuest
@@ -191,7 +191,7 @@ public class QuestionInstance
                         trigger = MathTools.GetInt(trigger, target);
                         target = 1;
                     }
-                    else if (trigger == 43)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.ProspertyCount)
                     {
                         // Triggers 43, 44 and 45 keep the bare trigger as their id. CheckMainQuest
                         // relies on those ids to treat their event amounts as absolute totals.
@@ -201,7 +201,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 44)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.WaterValueCount)
                     {
                         nowAmount += GameDataManager.WaterValue;
                         if (nowAmount >= target)
@@ -209,7 +209,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 45)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.SteamValueCount)
                     {
                         nowAmount += GameDataManager.SteamValue;
                         if (nowAmount >= target)
@@ -217,7 +217,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 48)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.GotAreaExtended)
                     {
                         // The number of opened areas seeds progress, capped at target.
                         nowAmount += GameMain.player.OpenAreaIndex;
@@ -226,7 +226,7 @@ public class QuestionInstance
                             nowAmount = target;
                         }
                     }
-                    else if (trigger == 40)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.Upgrade)
                     {
                         // For every checkType except 53, the id is the four bytes {40, checkType,
                         // target, 0} read as an int. For example, checkType 5 and target 3 give 40
@@ -278,7 +278,7 @@ public class QuestionInstance
                             trigger = MathTools.GetInt(trigger, checkType);
                         }
                     }
-                    else if (trigger == 52)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.MakeEquip)
                     {
                         // checkType packs three bytes: b[0] is the action, b[1] the equipment part
                         // and b[2] the quality.
@@ -309,7 +309,7 @@ public class QuestionInstance
                             trigger = System.BitConverter.ToInt32(new byte[] { what, body, 0, 0 }, 0);
                         }
                     }
-                    else if (trigger == 14)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.GotStructure)
                     {
                         //查询哪个类型的建筑建造到了几级
                         byte type = (byte)checkType;
@@ -436,7 +436,7 @@ public class QuestionInstance
                 // For ids 43, 44 and 45 the amount is an absolute total, so only a larger value
                 // replaces progress (stored 30 with an event of 25 stays 30). Every other id adds
                 // the amount. A negative amount can lower progress, but it is floored at 0.
-                if (cdt.id == 43 || cdt.id == 44 || cdt.id == 45)
+                if (cdt.id == (int)GameConfig.SMALLTYPES.ProspertyCount || cdt.id == (int)GameConfig.SMALLTYPES.WaterValueCount || cdt.id == (int)GameConfig.SMALLTYPES.SteamValueCount)
                 {
                     if (e.amount > cdt.nowAmount)
                     {
@@ -498,7 +498,7 @@ public class QuestionInstance
                     // map copy and buildings, as the constructor does for ungated ones: a cleared
                     // map copy meets the target, and each qualifying building adds one, capped at
                     // target.
-                    if (triggers == 27)
+                    if (triggers == (int)GameConfig.SMALLTYPES.MapcopyFightSucc)
                     {
                         int m_id = checkType;
                         MapcopyLevelInstance mcli = GameMain.player.GetMapcopy(m_id);
@@ -512,7 +512,7 @@ public class QuestionInstance
                             }
                         }
                     }
-                    else if (triggers == 40 && checkType != 53)
+                    else if (triggers == (int)GameConfig.SMALLTYPES.Upgrade && checkType != 53)
                     {
                         byte ch1 = (byte)checkType;
                         byte ch2 = (byte)target;

@@ -189,7 +189,7 @@ public class QuestionManager : MonoSingletion<QuestionManager>
                     int targetType = item.childQuestValues[i];
                     // For each trigger-19 condition of the new quest, a center-level event with
                     // that condition's value is raised right after the quest is registered.
-                    if(t==19)
+                    if(t==(int)GameConfig.SMALLTYPES.CenterLevel)
                     {
                         AddCenterLevel(targetType);
                     }
