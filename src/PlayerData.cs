@@ -93,7 +93,7 @@ public class PlayerData
     /// </summary>
     public void CheckHeroHouse()
     {
-        List<StructureData> houses = GameDataManager.buildings.FindAll(b => b.GetBuildingTemplate().smallType == 1);
+        List<StructureData> houses = GameDataManager.buildings.FindAll(b => b.GetBuildingTemplate().smallType == (int)GameConfig.SMALLTYPES.HeroHouse);
         foreach (StructureData house in houses)
         {
             if (house.EnterHeroInsId > -1 && GetHero(house.EnterHeroInsId) == null)

@@ -89,7 +89,7 @@ public class Structure : MonoBehaviour
     {
         if (!UIManager.Instance.CanClickBuilding)
             return;
-        if (SmallType == 1)
+        if (SmallType == (int)GameConfig.SMALLTYPES.HeroHouse)
             UIManager.Instance.OpenHeroHouseInfo(UI_build_herohouse.UINAME, structureData);
         else if (IsProduceStructure)
             UIManager.Instance.OpenProductUI(this);

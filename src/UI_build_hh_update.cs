@@ -156,7 +156,7 @@ public class UI_build_hh_update : UIBase
             {
                 str = string.Format(TextConstant.upgrade_itemcapacityhint, _buildingTemplate.stock);
             }
-            else if (_buildingTemplate.smallType == 15)
+            else if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Bank)
             {
                 str = string.Format(TextConstant.upgrade_goldcapacityhint, _buildingTemplate.stock);
             }
@@ -164,7 +164,7 @@ public class UI_build_hh_update : UIBase
             {
                 str = string.Format(TextConstant.upgrade_soldiercounthint, _buildingTemplate.stock);
             }
-            else if (_buildingTemplate.smallType == 4)
+            else if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Depot)
             {
                 str = string.Format(TextConstant.depot_capacitylabel, _buildingTemplate.stock);
             }
@@ -173,7 +173,7 @@ public class UI_build_hh_update : UIBase
 
         // The smallType blocks below are each checked independently, so one template can add a
         // stock line and a type-specific line.
-        if (_buildingTemplate.smallType == 16)
+        if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Tavern)
         {
             
             GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
@@ -186,14 +186,14 @@ public class UI_build_hh_update : UIBase
             ins.GetComponent<Text>().text = TextConstant.upgrade_colorpurpleratio + string.Format(GameConfig.QualityColor[qualityMax], TextConstant.qualityColorDesc[qualityMax]);
 
         }
-        if (_buildingTemplate.smallType == 13)
+        if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.TownHall)
         {
             GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             ins.GetComponent<Text>().text = TextConstant.upgrade_townhallunlockhint;
         }
-        if (_buildingTemplate.smallType == 14)
+        if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Barrack)
         {
             GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
             ins.SetActive(true);
@@ -206,7 +206,7 @@ public class UI_build_hh_update : UIBase
             str = str + "\n" + string.Format(TextConstant.upgrade_candrillsoldierlevelhint, _buildingTemplate.Level);
             SetText(ins, str);
         }
-        if (_buildingTemplate.smallType == 1)
+        if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.HeroHouse)
         {
             GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
             ins.SetActive(true);
@@ -277,7 +277,7 @@ public class UI_build_hh_update : UIBase
         }
         // For templates with smallType 13, the prosperity requirement is shown and the town-hall
         // row is hidden. This runs after the previous block, so this row wins when both apply.
-        if (data.smallType == 13)
+        if (data.smallType == (int)GameConfig.SMALLTYPES.TownHall)
         {
             int needProsperity = data.needProsperity;
 
