@@ -9,7 +9,7 @@ public class LocalizationManager
 
     LocalizationManager()
     {
-        curLanguage = PlayerPrefs.GetInt("language", Application.systemLanguage == SystemLanguage.English ? 10 : 6);
+        curLanguage = PlayerPrefs.GetInt("language", Application.systemLanguage == SystemLanguage.English ? (int)SystemLanguage.English : (int)SystemLanguage.Chinese);
     }
 
     public void SetCurrentLanguage(int language)
@@ -20,6 +20,6 @@ public class LocalizationManager
 
     public Sprite GetSprite(Sprite[] sprites)
     {
-        return sprites[curLanguage == 10 ? 1 : 0];
+        return sprites[curLanguage == (int)SystemLanguage.English ? 1 : 0];
     }
 }

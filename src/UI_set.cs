@@ -217,17 +217,17 @@ public class UI_set : UIBase
 
         if (isOn)
         {
-            int languageType=10;
+            int languageType=(int)SystemLanguage.English;
             switch (index)
             {
                 case 0:
-                    languageType = 6;
+                    languageType = (int)SystemLanguage.Chinese;
                     break;
                 case 1:
-                    languageType = 10;
+                    languageType = (int)SystemLanguage.English;
                     break;
                 case 2:
-                    languageType = 41;
+                    languageType = (int)SystemLanguage.ChineseTraditional;
                     break;
                 default:
                     break;
@@ -538,15 +538,15 @@ public class UI_set : UIBase
                 isOpen = true;
                 switch (LocalizationManager.GetInstance.curLanguage)
                 {
-                    case 6:
+                    case (int)SystemLanguage.Chinese:
                         this.lantoggles[0].isOn = true;
                         this.lanGrid.GetComponent<ToggleGroup>().NotifyToggleOn(lantoggles[0]);
                         break;
-                    case 10:
+                    case (int)SystemLanguage.English:
                         this.lantoggles[1].isOn = true;
                         this.lanGrid.GetComponent<ToggleGroup>().NotifyToggleOn(lantoggles[1]);
                         break;
-                    case 41:
+                    case (int)SystemLanguage.ChineseTraditional:
                         this.lantoggles[2].isOn = true;
                         this.lanGrid.GetComponent<ToggleGroup>().NotifyToggleOn(lantoggles[2]);
                         break;
