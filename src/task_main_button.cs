@@ -72,9 +72,9 @@ public class task_main_button : UIBase {
     /// detail panels; tween callbacks advance 1 to 3 and Update polls 4 to 9.
     /// </summary>
     private int QuestAnimationState;
-    const int STATE_SHOWHAED1 = 1;
-    const int STATE_SHOWHAED2 = 2;
-    const int STATE_SHOWHAED3 = 3;
+    const int STATE_SHOWHEAD1 = 1;
+    const int STATE_SHOWHEAD2 = 2;
+    const int STATE_SHOWHEAD3 = 3;
 
     const int STATE_SHOW_CHILDPANEL_1 = 4;
     const int STATE_HIDE_CHILDPANEL_1 = 5;
@@ -148,7 +148,7 @@ public class task_main_button : UIBase {
         // portrait 2, and so on until state 0.
         if (autoPlayAnim)
         {
-            SetState(STATE_SHOWHAED1);
+            SetState(STATE_SHOWHEAD1);
         }
         // Later calls such as the one from ClickChildHead run with openFirst false, so buttons
         // keep their current animation instead of being hidden.
@@ -832,15 +832,15 @@ public class task_main_button : UIBase {
                 {
                     // The callback reads QuestAnimationState when the tween ends, so if the state
                     // changed during the slide no panel follows.
-                    if (QuestAnimationState == STATE_SHOWHAED1)
+                    if (QuestAnimationState == STATE_SHOWHEAD1)
                     {
                         this.SetState(STATE_SHOW_CHILDPANEL_1);
                     }
-                    else if (QuestAnimationState == STATE_SHOWHAED2)
+                    else if (QuestAnimationState == STATE_SHOWHEAD2)
                     {
                         this.SetState(STATE_SHOW_CHILDPANEL_2);
                     }
-                    else if (QuestAnimationState == STATE_SHOWHAED3)
+                    else if (QuestAnimationState == STATE_SHOWHEAD3)
                     {
                         this.SetState(STATE_SHOW_CHILDPANEL_3);
                     }
@@ -851,11 +851,11 @@ public class task_main_button : UIBase {
             }
         }
         // A skipped portrait 1 goes straight to portrait 2.
-        if (QuestAnimationState == STATE_SHOWHAED1)
+        if (QuestAnimationState == STATE_SHOWHEAD1)
         {
-            this.SetState(STATE_SHOWHAED2);
+            this.SetState(STATE_SHOWHEAD2);
         }
-        else if (QuestAnimationState == STATE_SHOWHAED2)
+        else if (QuestAnimationState == STATE_SHOWHEAD2)
         {
             // In state 2 the third sub-quest's visibility rules decide whether the sequence goes
             // on to portrait 3 or ends at state 0.
@@ -905,7 +905,7 @@ public class task_main_button : UIBase {
             Debug.Log("---------------------------PlayHeadAnim="+(qc.index+1) + " rewarded= " + (!qc.isGotReward()) + "  canshow = " + show);
             if (show)
             {
-                this.SetState(STATE_SHOWHAED3);
+                this.SetState(STATE_SHOWHEAD3);
             }
             else
             {
@@ -913,7 +913,7 @@ public class task_main_button : UIBase {
             }
 
         }
-        else if (QuestAnimationState == STATE_SHOWHAED3)
+        else if (QuestAnimationState == STATE_SHOWHEAD3)
         {
             // A skipped portrait 3 ends the sequence.
             this.SetState(0);
@@ -937,10 +937,10 @@ public class task_main_button : UIBase {
                if (UI_Guide.Instance!=null && UI_Guide.Instance.isGuide)
                { EventCenter.Broadcast<int[]>(EventCenter.EventType.ChooseSoldierForGuide, new int[] {GameConfig.GUIDE_WAITEVETN_WaitTaskAnimatioFinished,1 }); }
                 break;
-            case 1:
+            case STATE_SHOWHEAD1:
                 this.PlayHeadAnim(this.ins.questConditions[0]);
                 break;
-            case 2:
+            case STATE_SHOWHEAD2:
                 // States 2 and 3 end the sequence when the quest has fewer conditions than the
                 // slot needs.
                 if (this.ins.questConditions.Count > 1)
@@ -952,7 +952,7 @@ public class task_main_button : UIBase {
                     this.SetState(0);
                 }
                 break;
-            case 3:
+            case STATE_SHOWHEAD3:
                 if (this.ins.questConditions.Count > 2)
                 {
                     this.PlayHeadAnim(this.ins.questConditions[2]);
@@ -964,27 +964,27 @@ public class task_main_button : UIBase {
                 break;
             // Each show state updates the get button first, then plays the panel with the
             // sub-quest's isFinish value.
-            case 4:
+            case STATE_SHOW_CHILDPANEL_1:
                 this.CheckGetBtnState(this.ins.questConditions[0]);
                 this.ShowQuestPanel(0, this.ins.questConditions[0].isFinish);
                 break;
-            case 5:
+            case STATE_HIDE_CHILDPANEL_1:
                 // Each hide state only starts the disappear clip; UpdateQuestState waits for it to
                 // end.
                 this.animators_questPanel[0].CrossFade(anim_hidechildquestpanel_finished, 0, 0);
                 break;
-            case 6:
+            case STATE_SHOW_CHILDPANEL_2:
                 this.CheckGetBtnState(this.ins.questConditions[1]);
                 this.ShowQuestPanel(1, this.ins.questConditions[1].isFinish);
                 break;
-            case 7:
+            case STATE_HIDE_CHILDPANEL_2:
                 this.animators_questPanel[1].CrossFade(anim_hidechildquestpanel_finished, 0, 0);
                 break;
-            case 8:
+            case STATE_SHOW_CHILDPANEL_3:
                 this.CheckGetBtnState(this.ins.questConditions[2]);
                 this.ShowQuestPanel(2, this.ins.questConditions[2].isFinish);
                 break;
-            case 9:
+            case STATE_HIDE_CHILDPANEL_3:
                 this.animators_questPanel[2].CrossFade(anim_hidechildquestpanel_finished, 0, 0);
                 break;
             default:
@@ -1002,44 +1002,44 @@ public class task_main_button : UIBase {
     {
         switch (this.QuestAnimationState)
         {
-            case 4:
+            case STATE_SHOW_CHILDPANEL_1:
                 AnimatorStateInfo state4 = this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0);
                 // The state read here is whatever clip is current on layer 0, so the clip set by
                 // SetState must already be playing for this check to time it.
                 if (state4.normalizedTime > 1)
                 {
-                    this.SetState(5);
+                    this.SetState(STATE_HIDE_CHILDPANEL_1);
                 }
                 break;
-            case 5:
+            case STATE_HIDE_CHILDPANEL_1:
                 AnimatorStateInfo state5 = this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0);
                 if (state5.normalizedTime > 1)
                 {
-                    this.SetState(2);
+                    this.SetState(STATE_SHOWHEAD2);
                 }
                 break;
-            case 6:
+            case STATE_SHOW_CHILDPANEL_2:
                 AnimatorStateInfo state6 = this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0);
                 if (state6.normalizedTime > 1)
                 {
-                    this.SetState(7);
+                    this.SetState(STATE_HIDE_CHILDPANEL_2);
                 }
                 break;
-            case 7:
+            case STATE_HIDE_CHILDPANEL_2:
                 AnimatorStateInfo state7 = this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0);
                 if (state7.normalizedTime > 1)
                 {
-                    this.SetState(3);
+                    this.SetState(STATE_SHOWHEAD3);
                 }
                 break;
-            case 8:
+            case STATE_SHOW_CHILDPANEL_3:
                 AnimatorStateInfo state8 = this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0);
                 if (state8.normalizedTime > 1)
                 {
-                    this.SetState(9);
+                    this.SetState(STATE_HIDE_CHILDPANEL_3);
                 }
                 break;
-            case 9:
+            case STATE_HIDE_CHILDPANEL_3:
 
                 AnimatorStateInfo state9 = this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0);
                 if (state9.normalizedTime > 1)
