@@ -79,7 +79,7 @@ public class UI_Luckyturntable : UIBase
         btnClose_Back.onClick.AddListener(ClickClose);
         btnVideo.onClick.AddListener(ClickVideo);
         if (GameConfig.SHOWVIPMODE)
-            btnVideo.image.sprite = UIManager.Instance.GetVipSprite(1);
+            btnVideo.image.sprite = UIManager.Instance.GetVipSprite(UIManager.VIPICON_LUCKYWHEEL);
         transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text = TextConstant.wheeltitle;
         infoPanel.transform.GetChild(0).GetComponent<Text>().text = TextConstant.wheellimitcountlabel;
         infoPanel.transform.GetChild(3).GetComponent<Text>().text = TextConstant.wheelhint;
