@@ -92,14 +92,14 @@ public class UI_Luckyturntable : UIBase
     /// slots. A non-integer field makes int.Parse throw.
     /// </summary>
     public void InitRewardsPanel(UnityEngine.Networking.UnityWebRequest urw) {
-        string jsondata = urw.downloadHandler.text;
-        Debug.Log("------------" + jsondata);
-        string[] stat = jsondata.Split(':');
-        rewardsInfo = new int[stat.Length - 1];
-        int[] result = new int[stat.Length];
-        for (int i = 0; i < stat.Length; i++)
+        string body = urw.downloadHandler.text;
+        Debug.Log("------------" + body);
+        string[] fields = body.Split(':');
+        rewardsInfo = new int[fields.Length - 1];
+        int[] result = new int[fields.Length];
+        for (int i = 0; i < fields.Length; i++)
         {
-            result[i] = int.Parse(stat[i]);
+            result[i] = int.Parse(fields[i]);
             if (i > 0)
                 rewardsInfo[i - 1] = result[i];
             }
@@ -113,7 +113,7 @@ public class UI_Luckyturntable : UIBase
             mask[i] = itemGo.transform.GetChild(1).gameObject;
             SetRewardInfo(itemGo, rewardsInfo[i * 2], rewardsInfo[i * 2 + 1]);
         }
-        limitcount = (int)result[0];
+        limitcount = result[0];
         SetInfo(result[0]);
         // The canvas becomes visible only after the data has been applied.
         canvas.alpha = 1;
@@ -123,7 +123,6 @@ public class UI_Luckyturntable : UIBase
     {
         Sprite sp = null;
         int quality = 0;
-        int count = _count;
         // Item templates are checked first, and equipment only when no item matches. If neither
         // matches, the icon is set to null and quality stays 0.
         GameItemTemplate item = ItemTemplateManager.GetGameItemTemplate(itemid);
@@ -133,38 +132,36 @@ public class UI_Luckyturntable : UIBase
             if (equip != null)
             {
                 sp = ResourcesManager.LoadIconSprite(equip.icon);
-                string itemName = equip.GetName();
                 quality = equip.quality;
             }
         }
         else
         {
             sp = ResourcesManager.LoadIconSprite(item.icon);
-            string itemName = item.name;
             quality = item.quality;
         }
         itemGo.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = sp;
         Transform quality_item = itemGo.transform.GetChild(0).GetChild(1);
         SetQuality(quality_item, quality);
-        itemGo.transform.GetChild(0).GetChild(2).GetChild(0).GetComponent<Text>().text = count.ToString();
+        itemGo.transform.GetChild(0).GetChild(2).GetChild(0).GetComponent<Text>().text = _count.ToString();
     }
 
     /// <summary>
     /// Both labels get the same text, 30 minus the spins left over 30; with 5 left both read
-    /// "25/30". Only one label is shown: text2 while spins remain, text3 at zero or below.
+    /// "25/30". Only one label is shown: spinsLeftText while spins remain, noSpinsText at zero or below.
     /// </summary>
     public void SetInfo(int _count)
     {
-        Text text2 = infoPanel.transform.GetChild(1).GetComponent<Text>();
-        text2.text = ( 30 - _count) + "/" + 30;
-        Text text3 = infoPanel.transform.GetChild(2).GetComponent<Text>();
-        text3.text = (30 - _count) + "/" + 30;
+        Text spinsLeftText = infoPanel.transform.GetChild(1).GetComponent<Text>();
+        spinsLeftText.text = ( 30 - _count) + "/" + 30;
+        Text noSpinsText = infoPanel.transform.GetChild(2).GetComponent<Text>();
+        noSpinsText.text = (30 - _count) + "/" + 30;
 
 
 
-        bool flag = _count > 0;
-        text2.gameObject.SetActive(flag);
-        text3.gameObject.SetActive(!flag);
+        bool hasSpinsLeft = _count > 0;
+        spinsLeftText.gameObject.SetActive(hasSpinsLeft);
+        noSpinsText.gameObject.SetActive(!hasSpinsLeft);
     }
 
     public void ClickClose()
@@ -202,8 +199,7 @@ public class UI_Luckyturntable : UIBase
             return;
         }
         Debug.Log(">>>>>>>>>>>>>>>>>>>>>>result = " + result + " currentPointIndex=" + currentPointIndex);
-        int resultSever = int.Parse(result);
-        rewardResultIndex = resultSever;
+        rewardResultIndex = int.Parse(result);
         PlayAnimation();
         // The previous spin's slowdown left the delay raised, so it is reset before stepping
         // starts.
@@ -283,7 +279,7 @@ public class UI_Luckyturntable : UIBase
         SetInfo(--limitcount);
         int itemId = rewardsInfo[rewardResultIndex * 2];
         int itemCount = rewardsInfo[rewardResultIndex * 2 + 1];
-        GameMain.player.AddBag(itemId, (int)itemCount, true, true);
+        GameMain.player.AddBag(itemId, itemCount, true, true);
         QuestionManager.Instance.AddChoujiang(1);
 
     }
@@ -334,28 +330,25 @@ public class UI_Luckyturntable : UIBase
 
     private void ShowEquipIntroduce(int equipId)
     {
-        int itemid = equipId;
         string itemName = "";
         int quality = 0;
-        GameItemTemplate item = ItemTemplateManager.GetGameItemTemplate(itemid);
+        GameItemTemplate item = ItemTemplateManager.GetGameItemTemplate(equipId);
         if (item == null)
         {
-            GameEquipTemplate equip = GameEquipTemplateManager.GetGameEquipTemplate(itemid);
+            GameEquipTemplate equip = GameEquipTemplateManager.GetGameEquipTemplate(equipId);
             if (equip != null)
             {
                 // The name is formatted with the QualityColor entry for its quality. The lookup
                 // order matches SetRewardInfo, so an unknown id gives an empty name with quality
                 // 0.
-                itemName = string.Format(GameConfig.QualityColor[(int)equip.quality], equip.GetName());
-                quality = (int)equip.quality;
-                string itemFrom = equip.GetFromPath();
+                itemName = string.Format(GameConfig.QualityColor[equip.quality], equip.GetName());
+                quality = equip.quality;
             }
         }
         else
         {
             itemName = string.Format(GameConfig.QualityColor[item.quality], item.name);
-            quality = (int)item.quality;
-            string itemFrom = item.itemFrom;
+            quality = item.quality;
         }
 
         // The remind is centred on the screen.
