@@ -118,8 +118,7 @@ public class UI_pve_tuitu_monster : UIBase {
         // from 1. Chapter 2 uses child index 1, so a chapter past the child count would fall
         // outside the range of GetChild.
         GameTools.ActiveChildren(Act_BG, false);
-        int chaperNumber = template.ChapterNumber;
-        Act_BG.GetChild(chaperNumber - 1).gameObject.SetActive(true);
+        Act_BG.GetChild(template.ChapterNumber - 1).gameObject.SetActive(true);
 
 
         TxtCombatpower.text = GettCombatPower();
@@ -155,8 +154,7 @@ public class UI_pve_tuitu_monster : UIBase {
             GameSoldierUpgradeTemplate data = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(template.bossid);
             if (data!=null)
             {
-                int bosspropercalue = data.GetSoldierData().GetHeroPowerValue();
-                totalvalue += bosspropercalue;
+                totalvalue += data.GetSoldierData().GetHeroPowerValue();
             }
          
         }
@@ -223,12 +221,12 @@ public class UI_pve_tuitu_monster : UIBase {
         // hides it and blanks both texts.
         if (monster != null)
         {
-            SoldierData soliders = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(monster.id).GetSoldierData();
+            SoldierData soldierData = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(monster.id).GetSoldierData();
             int num = monster.count;
-            string name = soliders.name;
-            CreateSoliderModle(soliders, SoliderAct, 0.45f);
+            string name = soldierData.name;
+            CreateSoliderModle(soldierData, SoliderAct, 0.45f);
 
-            SoliderAct.gameObject.SetActive(monster.count == 0 ? false : true);
+            SoliderAct.gameObject.SetActive(monster.count != 0);
 
 
             if (monster.count==0)
@@ -248,7 +246,7 @@ public class UI_pve_tuitu_monster : UIBase {
     /// <summary>
     ///  统一创建怪物模型
     /// </summary>
-    public void CreateSoliderModle(SoldierData solider, Transform parent, float socal)
+    public void CreateSoliderModle(SoldierData solider, Transform parent, float scale)
     {
         // Loads the prefab named after the soldier's model with a "_UI" suffix. The prefab is
         // placed at the parent's origin and its own scale is multiplied by the factor: 1 for the
@@ -262,13 +260,13 @@ public class UI_pve_tuitu_monster : UIBase {
         }
         modelObj.transform.SetParent(parent);
         modelObj.transform.localPosition = Vector3.zero;
-        modelObj.transform.localScale = modelObj.transform.localScale * socal;
+        modelObj.transform.localScale = modelObj.transform.localScale * scale;
 
-        DragonBones.UnityArmatureComponent Ac = modelObj.GetComponent<DragonBones.UnityArmatureComponent>();
-        string AcionName = solider.actions[(int)ActionType.Waitting];
+        DragonBones.UnityArmatureComponent armature = modelObj.GetComponent<DragonBones.UnityArmatureComponent>();
+        string actionName = solider.actions[(int)ActionType.Waitting];
 
         // A play count of 0 makes DragonBones loop the waiting animation without end.
-        Ac.animation.Play(AcionName, 0);
+        armature.animation.Play(actionName, 0);
     }
 
 
