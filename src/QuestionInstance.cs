@@ -106,9 +106,9 @@ public class QuestionInstance
                 case (int)GameConfig.SMALLTYPES.GotItem_Gather:
                     int checkType = questTemp.childQuestParams[i];
                     int target = questTemp.childQuestValues[i];
-                    int structureType = MathTools.GetInt(trigger, checkType);
+                    int conditionId = MathTools.GetInt(trigger, checkType);
                     int relId = questTemp.childQuestRelations[i];
-                    QuestCondition condition = new QuestCondition(structureType, id_name, 0, target, i, relId);
+                    QuestCondition condition = new QuestCondition(conditionId, id_name, 0, target, i, relId);
                     condition.mainQuestId = questId;
                     questConditions.Add(condition);
                     //替换任务显示描述
@@ -236,10 +236,10 @@ public class QuestionInstance
                         // layout.
                         if (checkType != 53)
                         {
-                            byte[] mainType = new byte[] { (byte)trigger, (byte)checkType, (byte)target, 0 };
-                            trigger = System.BitConverter.ToInt32(mainType, 0);
+                            byte[] idBytes = new byte[] { (byte)trigger, (byte)checkType, (byte)target, 0 };
+                            trigger = System.BitConverter.ToInt32(idBytes, 0);
                             target = 1;
-                            GameConfig.SMALLTYPES t = (GameConfig.SMALLTYPES)mainType[1];
+                            GameConfig.SMALLTYPES t = (GameConfig.SMALLTYPES)idBytes[1];
                             // Only a condition with no prerequisite is seeded here. A gated
                             // condition is seeded later, when CheckMainQuest opens it.
                             if (questTemp.childQuestRelations[i] == -1)
@@ -258,7 +258,7 @@ public class QuestionInstance
                                         for (int j = 0; j < GameDataManager.buildings.Count; j++)
                                         {
                                             StructureData data = GameDataManager.buildings[j];
-                                            if (data != null && data.GetBuildingTemplate().smallType == mainType[1] && data.GetBuildingTemplate().Level >= mainType[2])
+                                            if (data != null && data.GetBuildingTemplate().smallType == idBytes[1] && data.GetBuildingTemplate().Level >= idBytes[2])
                                             {
                                                 nowAmount++;
                                                 if (nowAmount >= target)
@@ -286,7 +286,7 @@ public class QuestionInstance
                         //b[2] 质量 b[1]部位 b[0] 做什么
                         byte what = b[0];
                         byte body = b[1];
-                        int quality =(int)b[2]+100000; 
+                        int quality = b[2] + 100000; 
                         if (questId == 306)
                         {
                             UnityEngine.Debug.Log("lllll");
@@ -353,7 +353,7 @@ public class QuestionInstance
                     // The checks below move a gated condition from state 0 to 1 when its
                     // prerequisites are already claimed at creation, so the quest opens at the
                     // right step.
-                    QuestCondition condition2 = new QuestCondition(trigger, id_name, nowAmount, target, i, preIndex);
+                    QuestCondition newCondition = new QuestCondition(trigger, id_name, nowAmount, target, i, preIndex);
                     //第二个子任务的开启条件是 第一个子任务完成 且 领取奖励 类似清理寄生虫 需要有帐篷
                     if (i == 1)
                     {
@@ -363,9 +363,9 @@ public class QuestionInstance
                             // 0 to i-1 are in the list yet.
                             if (preIndex > -1 && questConditions[preIndex].isGotReward())
                             {
-                                if (condition2.isUnAccept())
+                                if (newCondition.isUnAccept())
                                 {
-                                    condition2.isFinish = 1;
+                                    newCondition.isFinish = 1;
                                 }
                             }
                         }
@@ -382,16 +382,16 @@ public class QuestionInstance
                                 // first and both are claimed; 3 is the only state above 2.
                                 if (condition1.preChildIndex == 0 && condition0.isFinish > 2 && condition1.isFinish > 2)
                                 {
-                                    if (condition2.isUnAccept())
+                                    if (newCondition.isUnAccept())
                                     {
-                                        condition2.isFinish = 1;
+                                        newCondition.isFinish = 1;
                                     }
                                 }
                             }
                         }
                     }
-                    condition2.mainQuestId = questId;
-                    questConditions.Add(condition2);
+                    newCondition.mainQuestId = questId;
+                    questConditions.Add(newCondition);
                     break;
             }
 
@@ -405,8 +405,7 @@ public class QuestionInstance
             for (int i = 0; i < temps.Length; i++)
             {
                 QuestRewardTemplate temp = temps[i];
-                QuestReward rw = new QuestReward(temp.id, temp.count);
-                questRewards.Add(rw);
+                questRewards.Add(new QuestReward(temp.id, temp.count));
             }
         }
         // A growth quest with one trigger whose condition already reports state 2 starts finished,
@@ -487,7 +486,7 @@ public class QuestionInstance
             if (i>0&&cdt.preChildIndex > -1)
             {
                 GameQuestTemplate questTemplate = GameQuestTemplateManager.GetGameQuestTemplate(questId);
-                int triggers = questTemplate.triggers[i];
+                int trigger = questTemplate.triggers[i];
                 int checkType = questTemplate.childQuestParams[i];
                 int target = questTemplate.childQuestValues[i];
                 QuestCondition preCdt = questConditions[i - 1];
@@ -498,10 +497,9 @@ public class QuestionInstance
                     // map copy and buildings, as the constructor does for ungated ones: a cleared
                     // map copy meets the target, and each qualifying building adds one, capped at
                     // target.
-                    if (triggers == (int)GameConfig.SMALLTYPES.MapcopyFightSucc)
+                    if (trigger == (int)GameConfig.SMALLTYPES.MapcopyFightSucc)
                     {
-                        int m_id = checkType;
-                        MapcopyLevelInstance mcli = GameMain.player.GetMapcopy(m_id);
+                        MapcopyLevelInstance mcli = GameMain.player.GetMapcopy(checkType);
                         if (mcli != null && mcli.lockState == 2)
                         {
                             cdt.nowAmount = cdt.targetAmount;
@@ -512,11 +510,11 @@ public class QuestionInstance
                             }
                         }
                     }
-                    else if (triggers == (int)GameConfig.SMALLTYPES.Upgrade && checkType != 53)
+                    else if (trigger == (int)GameConfig.SMALLTYPES.Upgrade && checkType != 53)
                     {
-                        byte ch1 = (byte)checkType;
-                        byte ch2 = (byte)target;
-                        GameConfig.SMALLTYPES t = (GameConfig.SMALLTYPES)ch1;
+                        byte structureType = (byte)checkType;
+                        byte level = (byte)target;
+                        GameConfig.SMALLTYPES t = (GameConfig.SMALLTYPES)structureType;
                         switch (t)
                         {
                             case GameConfig.SMALLTYPES.TownHall:
@@ -529,7 +527,7 @@ public class QuestionInstance
                                 for (int j = 0; j < GameDataManager.buildings.Count; j++)
                                 {
                                     StructureData data = GameDataManager.buildings[j];
-                                    if (data != null && data.GetBuildingTemplate().smallType == ch1 && data.GetBuildingTemplate().Level >= ch2)
+                                    if (data != null && data.GetBuildingTemplate().smallType == structureType && data.GetBuildingTemplate().Level >= level)
                                     {
                                         cdt.nowAmount += 1;
                                         if (cdt.nowAmount >= cdt.targetAmount)
@@ -752,12 +750,12 @@ public class QuestionInstance
         else
         {
             // state 3 已经领取完全部任务奖励
-            bool flag = false;
+            bool startedVipGuide = false;
             // With everything claimed, quest 2000 closes the VIP button and starts guide 33. After
             // that the quest finishes and its main-type successor is created.
             if (questId == 2000 && task_vip_button.Instance != null)
             {
-                flag = true;
+                startedVipGuide = true;
                 UIManager.Instance.CloseUI(nameof(task_vip_button));
                 UIManager.Instance.OpenUI(nameof(UI_Guide));
                 UI_Guide.Instance.guideProgress = new GuideProgress() { currentGuideId = 33 };
@@ -766,7 +764,7 @@ public class QuestionInstance
             }
             isFinish = 2;
             CheckNextMainQuest();
-            if (!flag)
+            if (!startedVipGuide)
             {
                 task_main_button.Instance.RfreshMainQuestPanel();
             }
