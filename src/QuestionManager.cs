@@ -61,11 +61,11 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         if (qi == null) return;
         for (int i = 0; i < qi.questRewards.Count; i++)
         {
-            QuestEventArgs e2 = new QuestEventArgs();
-            e2.id = qi.questRewards[i].id;
-            e2.amount = qi.questRewards[i].amount;
-            e2.questID = e.questID;
-            rewardEvent(this, e2);
+            QuestEventArgs rewardArgs = new QuestEventArgs();
+            rewardArgs.id = qi.questRewards[i].id;
+            rewardArgs.amount = qi.questRewards[i].amount;
+            rewardArgs.questID = e.questID;
+            rewardEvent(this, rewardArgs);
         }
         var temp = GameQuestTemplateManager.GetGameQuestTemplate(e.questID);
         //支线
@@ -84,11 +84,11 @@ public class QuestionManager : MonoSingletion<QuestionManager>
             QuestionInstance qi = dictionary[e.questID];
             for (int i = 0; i < qi.questRewards.Count; i++)
             {
-                QuestEventArgs e2 = new QuestEventArgs();
-                e2.id = qi.questRewards[i].id;
-                e2.amount = qi.questRewards[i].amount;
-                e2.questID = e.questID;
-                rewardEvent(this, e2);
+                QuestEventArgs rewardArgs = new QuestEventArgs();
+                rewardArgs.id = qi.questRewards[i].id;
+                rewardArgs.amount = qi.questRewards[i].amount;
+                rewardArgs.questID = e.questID;
+                rewardEvent(this, rewardArgs);
             }
         }
         var temp = GameQuestTemplateManager.GetGameQuestTemplate(e.questID);
@@ -184,14 +184,13 @@ public class QuestionManager : MonoSingletion<QuestionManager>
                 QuestionManager.Instance.GetQeust(newQuestIns);
                 for (int i = 0; i < item.triggers.Length; i++)
                 {
-                    int t = item.triggers[i];
-                    int ch1 = item.childQuestParams[i];
-                    int targetType = item.childQuestValues[i];
+                    int trigger = item.triggers[i];
+                    int centerLevel = item.childQuestValues[i];
                     // For each trigger-19 condition of the new quest, a center-level event with
                     // that condition's value is raised right after the quest is registered.
-                    if(t==(int)GameConfig.SMALLTYPES.CenterLevel)
+                    if(trigger==(int)GameConfig.SMALLTYPES.CenterLevel)
                     {
-                        AddCenterLevel(targetType);
+                        AddCenterLevel(centerLevel);
                     }
                 }
             }
@@ -332,8 +331,8 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         // level byte must equal that condition's level exactly. The (byte) cast keeps only the low
         // eight bits, so a level of 300 would be packed as 44.
         byte[] b = new byte[] { (byte)id, (byte)structureType, (byte)_level, 0 };
-        int t = BitConverter.ToInt32(b, 0);
-        AddQuestEvent(t, count);
+        int packedId = BitConverter.ToInt32(b, 0);
+        AddQuestEvent(packedId, count);
     }
 
     public void AddCreateStructure(int structureType,int count = 1)
@@ -355,8 +354,8 @@ public class QuestionManager : MonoSingletion<QuestionManager>
 
     public void HadExtendArea(int count = 1)
     {
-        int id1 = (int)GameConfig.SMALLTYPES.GotAreaExtended;
-        AddQuestEvent(id1, count);
+        int id = (int)GameConfig.SMALLTYPES.GotAreaExtended;
+        AddQuestEvent(id, count);
     }
     public void AddPutRoad(int count = 1)
     {
@@ -418,9 +417,9 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         AddQuestEvent(id, count);
     }
 
-    public void AddHaveWeapon_Quality(int star, int count = 1)
+    public void AddHaveWeapon_Quality(int quality, int count = 1)
     {
-        int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.HasWeapon_Quality, star);
+        int id = MathTools.GetInt((int)GameConfig.SMALLTYPES.HasWeapon_Quality, quality);
         AddQuestEvent(id, count);
     }
 
@@ -437,8 +436,8 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         // hook-ups on any level.
         int id = MathTools.GetInt(type, levelId);
         AddQuestEvent(id, count);
-        int id1= MathTools.GetInt(type, 0);
-        AddQuestEvent(id1, count);
+        int anyLevelId= MathTools.GetInt(type, 0);
+        AddQuestEvent(anyLevelId, count);
     }
 
     public void AddWatchAdsCount(int type, int count = 1)
@@ -505,8 +504,8 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         // of those parts. Types 7 and above raise only their own id.
         if (equipType == 4 || equipType == 2 || equipType == 5 || equipType == 1 || equipType == 3 || equipType == 0 || equipType==6)
         {
-            int id1 = MathTools.GetInt((int)GameConfig.SMALLTYPES.WearEquip, 10);
-            AddQuestEvent(id1, count);
+            int anyPartId = MathTools.GetInt((int)GameConfig.SMALLTYPES.WearEquip, 10);
+            AddQuestEvent(anyPartId, count);
         }
     }
 
@@ -526,13 +525,13 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         if(smallType!=53)
         {
             byte[] b = new byte[] { (byte)id, (byte)smallType, (byte)_level, 0 };
-            int t = BitConverter.ToInt32(b, 0);
-            AddQuestEvent(t, b[2]);
+            int packedId = BitConverter.ToInt32(b, 0);
+            AddQuestEvent(packedId, b[2]);
         }
         else
         {
-            int t1 = MathTools.GetInt(id, smallType);
-            AddQuestEvent(t1, _level);
+            int combinedId = MathTools.GetInt(id, smallType);
+            AddQuestEvent(combinedId, _level);
 
         }
         
@@ -572,12 +571,12 @@ public class QuestionManager : MonoSingletion<QuestionManager>
         // match the trigger-52 conditions built in QuestionInstance.
         AddQuestEvent(id, count);
         var temp = GameEquipTemplateManager.GetGameEquipTemplate(equipId);
-        byte qg = (byte)temp.quality;
+        byte quality = (byte)temp.quality;
         byte part = (byte)temp.equipType;
-        int t= BitConverter.ToInt32(new byte[] { 0, part, 0, 0 }, 0);
-        AddQuestEvent(t, count);
-        int t1 = BitConverter.ToInt32(new byte[] { qg, 10, 0, 0 }, 0);
-        AddQuestEvent(t1, count);
+        int partId= BitConverter.ToInt32(new byte[] { 0, part, 0, 0 }, 0);
+        AddQuestEvent(partId, count);
+        int qualityId = BitConverter.ToInt32(new byte[] { quality, 10, 0, 0 }, 0);
+        AddQuestEvent(qualityId, count);
         //制作装备类型1
         AddQuestEvent((int)GameConfig.SMALLTYPES.MakeEquip, count);
     }
