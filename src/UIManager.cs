@@ -245,8 +245,7 @@ public class UIManager : MonoBehaviour {
         // Opens the panel only if GameDataManager.HaveTownHall(2) holds. Otherwise the hint text,
         // formatted with 2, is shown for one second.
         if (!GameDataManager.HaveTownHall(2)) {
-            string str = string.Format(TextConstant.needhint_needtownhalllevel, 2);
-            ShowTextRemind(str);
+            ShowTextRemind(string.Format(TextConstant.needhint_needtownhalllevel, 2));
             return;
         }
         OpenUI("UI_Sign_in");
@@ -257,8 +256,7 @@ public class UIManager : MonoBehaviour {
     public void ClickBtnWheel() {
         // Uses the same gate as check-in, but with 3.
         if (!GameDataManager.HaveTownHall(3)) {
-            string str = string.Format(TextConstant.needhint_needtownhalllevel, 3);
-            ShowTextRemind(str);
+            ShowTextRemind(string.Format(TextConstant.needhint_needtownhalllevel, 3));
             return;
         }
         OpenUI("UI_Luckyturntable");
@@ -584,9 +582,7 @@ public class UIManager : MonoBehaviour {
         if (BattleNeedHideUI != null) {
 
             for (int i = 0; i < BattleNeedHideUI.Length; i++) {
-                GameObject go = BattleNeedHideUI[i];
-
-                SetCanvaseGroupEnabled(go, enabled);
+                SetCanvaseGroupEnabled(BattleNeedHideUI[i], enabled);
 
 
             }
@@ -599,15 +595,15 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     public void SetCanvaseGroupEnabled(GameObject go, bool enabled) {
         if (go != null) {
-            CanvasGroup c = go.GetComponent<CanvasGroup>();
+            CanvasGroup canvasGroup = go.GetComponent<CanvasGroup>();
 
-            if (c != null) {
+            if (canvasGroup != null) {
                
                 // Alpha 0 with raycasts off makes the group invisible and unclickable while it
                 // stays active.
-                c.alpha = enabled ? 1 : 0;
-                c.interactable = enabled;
-                c.blocksRaycasts = enabled;
+                canvasGroup.alpha = enabled ? 1 : 0;
+                canvasGroup.interactable = enabled;
+                canvasGroup.blocksRaycasts = enabled;
 
                 Debug.Log("SetCanvaseGroupEnabled===========================  name= " + go.name + " active = " + go.activeSelf);
             }
@@ -671,11 +667,11 @@ public class UIManager : MonoBehaviour {
     /// </summary>
     public void ShowCommonRemind(string title,int titleQuality, string title1, string content, Vector3 pos) {
 
-        string str = title1.Replace("\\n", "\n");
+        string subtitle = title1.Replace("\\n", "\n");
         RemindCommon.transform.position = pos;
         // Starting it by string name lets StopCoroutine("SetCommonRemind") stop it. The quality
         // travels as text and is parsed back to an int.
-        StartCoroutine("SetCommonRemind", new string[] { title, str, content ,titleQuality.ToString()});
+        StartCoroutine("SetCommonRemind", new string[] { title, subtitle, content ,titleQuality.ToString()});
     }
 
     /// <summary>
@@ -695,18 +691,17 @@ public class UIManager : MonoBehaviour {
         title.text = contents[0];
         Outline titleBorder = title.GetComponent<Outline>();
         if (titleBorder != null) {
-            Color c;
+            Color outlineColor;
             // titleQuality indexes GameConfig.QualityOutlineColor, so it must stay within that
             // array.
-            ColorUtility.TryParseHtmlString(GameConfig.QualityOutlineColor[titleQuality], out c);
-            titleBorder.effectColor = c;
+            ColorUtility.TryParseHtmlString(GameConfig.QualityOutlineColor[titleQuality], out outlineColor);
+            titleBorder.effectColor = outlineColor;
         }
 
         RemindCommon.transform.GetChild(1).GetComponent<Text>().text = contents[1];
 
-        Text content2 = RemindCommon.transform.GetChild(2).GetComponent<Text>();
-        string str = contents[2].Replace("\\n", "\n");
-        content2.text = str;
+        Text contentText = RemindCommon.transform.GetChild(2).GetComponent<Text>();
+        contentText.text = contents[2].Replace("\\n", "\n");
 
 
         yield return new WaitForSeconds(1f);
@@ -735,14 +730,14 @@ public class UIManager : MonoBehaviour {
 
         remind_factory_Buss.transform.GetChild(0).GetComponent<Text>().text = contents[0];
 
-        Text t1 = remind_factory_Buss.transform.GetChild(1).GetComponent<Text>();
+        Text subtitleText = remind_factory_Buss.transform.GetChild(1).GetComponent<Text>();
         // A null or empty subtitle or content switches its child off, so no blank line is shown.
-        t1.gameObject.SetActive((contents[1] != null && !contents[1].Equals("")));
-        t1.text = contents[1];
+        subtitleText.gameObject.SetActive((contents[1] != null && !contents[1].Equals("")));
+        subtitleText.text = contents[1];
 
-        Text t2 = remind_factory_Buss.transform.GetChild(2).GetComponent<Text>();
-        t2.gameObject.SetActive((contents[2] != null && !contents[2].Equals("")));
-        t2.text = contents[2];
+        Text contentText = remind_factory_Buss.transform.GetChild(2).GetComponent<Text>();
+        contentText.gameObject.SetActive((contents[2] != null && !contents[2].Equals("")));
+        contentText.text = contents[2];
 
 
         yield return new WaitForSeconds(1f);
@@ -870,14 +865,14 @@ public class UIManager : MonoBehaviour {
         btn_showbuildings.SetActive(true);
         btn_showbuildings.transform.GetChild(0).gameObject.SetActive(true);
         btn_showbuildings.transform.GetChild(1).gameObject.SetActive(false);
-        DG.Tweening.ShortcutExtensions.DOScale(btn_showbuildings.transform, Vector3.one, 0.5f);
+        btn_showbuildings.transform.DOScale(Vector3.one, 0.5f);
     }
 
     /// <summary>
     /// The button stays active at scale zero, so ShowBuilingBtns only needs to scale it back up.
     /// </summary>
     public void HideBuilingBtns() {
-        DG.Tweening.ShortcutExtensions.DOScale(btn_showbuildings.transform, Vector3.zero, 0.5f);
+        btn_showbuildings.transform.DOScale(Vector3.zero, 0.5f);
     }
 
     /// <summary>
@@ -1059,14 +1054,14 @@ public class UIManager : MonoBehaviour {
         if (allUI.ContainsKey(name)) return;
         // The prefab path is the two GameConfig prefixes followed by the panel name, so the name
         // must match the prefab name under Resources.
-        GameObject temp = Resources.Load(GameConfig.ResoucePath + GameConfig.UIPath + name) as GameObject;
-        if (temp == null) {
+        GameObject prefab = Resources.Load(GameConfig.ResoucePath + GameConfig.UIPath + name) as GameObject;
+        if (prefab == null) {
             Debug.LogError("can not load UI " + name);
         }
 
         // The panel is parented under this manager, so it shares the manager's canvas and survives
         // scene loads with it.
-        GameObject ui = Instantiate(temp, transform);
+        GameObject ui = Instantiate(prefab, transform);
         allUI.Add(name, ui);
 
 
@@ -1168,8 +1163,7 @@ public class UIManager : MonoBehaviour {
         }
         if (allUI.ContainsKey(name))
         {
-            GameObject ui = allUI[name];
-            Destroy(ui);
+            Destroy(allUI[name]);
             allUI.Remove(name);
             if (allUI.Count == 0)
             {
