@@ -124,12 +124,12 @@ public class UI_GameInit : MonoBehaviour
         string path = GlobalSetting.PATH_STREAMASSET + "datafilelist.txt";
         string result = "";
         string[] filelist;
-        using (UnityWebRequest uwr1 = UnityWebRequest.Get(path))
+        using (UnityWebRequest uwr = UnityWebRequest.Get(path))
         {
-            uwr1.SendWebRequest();
-            while (!uwr1.isDone)
+            uwr.SendWebRequest();
+            while (!uwr.isDone)
             { }
-            result = uwr1.downloadHandler.text;
+            result = uwr.downloadHandler.text;
         }
         filelist = result.Split('\n');
 
@@ -350,11 +350,10 @@ public class UI_GameInit : MonoBehaviour
         for (int i = 0; i < waitingDownloadList.Count; i++)
         {
             var line = waitingDownloadList[i];
-            string localFilelist = line;
-            string filename = Path.GetFileNameWithoutExtension(localFilelist);
+            string filename = Path.GetFileNameWithoutExtension(line);
             string url = GlobalSetting.FileServerURL + "/hanggamedata/zalvavia/" + GlobalSetting.PackagePathByPlatform + filename.ToLower();
 
-            StartCoroutine(downloadAndWriteFile(url, localFilelist));
+            StartCoroutine(downloadAndWriteFile(url, line));
         }
 
         StartCoroutine(CheckDownloadFinish());
@@ -391,9 +390,7 @@ public class UI_GameInit : MonoBehaviour
             }
             if (www.responseCode == 200)
             {
-                string results = www.downloadHandler.text;
-                byte[] datas = www.downloadHandler.data;
-                FileTools.CreateFile(filePath, datas);
+                FileTools.CreateFile(filePath, www.downloadHandler.data);
                 m_DownloadFileCount++;
                 MtaForGame.TrackUpdateResources(fileName);
             }
@@ -412,8 +409,7 @@ public class UI_GameInit : MonoBehaviour
             return;
         string content = newFilelistContext;
         Debug.Log("WriteNewVersion>>>>>>>>>>>>>>>>>>>: " + content);
-        var s = new MemoryStream(Encoding.UTF8.GetBytes(content));
-        StreamReader streamReader = new StreamReader(s);
+        StreamReader streamReader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(content)));
         try
         {
 
@@ -459,21 +455,21 @@ public class UI_GameInit : MonoBehaviour
         }
         string filelistURl = downloadPath + "datafilelist.txt";
         Debug.Log("StartCopyFilelist================ " + filelistURl);
-        using (UnityWebRequest uwr2 = UnityWebRequest.Get(filelistURl))
+        using (UnityWebRequest uwr = UnityWebRequest.Get(filelistURl))
         {
-            yield return uwr2.SendWebRequest();
-            while (!uwr2.isDone)
+            yield return uwr.SendWebRequest();
+            while (!uwr.isDone)
             {
                 yield return new WaitForEndOfFrame();
             }
-            if (uwr2.error != null || uwr2.responseCode != 200)
+            if (uwr.error != null || uwr.responseCode != 200)
             {
                 status = STATE_ERROR;
                 statusChanged = true;
                 yield break;
             }
             // The list is kept in memory; WriteNewVersion stores it once every file is in.
-            newFilelistContext = uwr2.downloadHandler.text;
+            newFilelistContext = uwr.downloadHandler.text;
             yield return new WaitForEndOfFrame();
         }
 
@@ -511,7 +507,7 @@ public class UI_GameInit : MonoBehaviour
         }));
     }
 
-    private IEnumerator LoadFile(string filename, System.Action<UnityWebRequest> p)
+    private IEnumerator LoadFile(string filename, System.Action<UnityWebRequest> onLoaded)
     {
         string name = Path.GetFileNameWithoutExtension(filename);
 
@@ -521,9 +517,9 @@ public class UI_GameInit : MonoBehaviour
         {
             yield return www.SendWebRequest();
 
-            if (p != null)
+            if (onLoaded != null)
             {
-                p(www);
+                onLoaded(www);
             }
         }
     }
@@ -560,8 +556,7 @@ public class UI_GameInit : MonoBehaviour
                 {
                     string results = www.downloadHandler.text;
                     newFilelistContext = results;
-                    var s = new MemoryStream(Encoding.UTF8.GetBytes(results));
-                    StreamReader streamReader = new StreamReader(s);
+                    StreamReader streamReader = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(results)));
                     try
                     {
                         string firstLine = streamReader.ReadLine();
