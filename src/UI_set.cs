@@ -234,8 +234,7 @@ public class UI_set : UIBase
             }
             if (!isOpen)
             {
-                string text = string.Format(lanHints[index], lanNames[index]);
-                UIManager.Instance.ShowTextRemind(text, 2);
+                UIManager.Instance.ShowTextRemind(string.Format(lanHints[index], lanNames[index]), 2);
             }
             else
             {
@@ -278,8 +277,7 @@ public class UI_set : UIBase
         {
             string gameHelpTypeTitle = gameHelpConfig.helpTypeTitles[key];
 
-            GameObject item = null;
-            item = GameObject.Instantiate<GameObject>(gameHelpList);
+            GameObject item = GameObject.Instantiate<GameObject>(gameHelpList);
             item.name = key.ToString();
             item.SetActive(true);
             item.transform.SetParent(gameHelpScrollView.transform);
@@ -300,8 +298,7 @@ public class UI_set : UIBase
         {
             string gameHelpTypeTitle = gameHelpConfig.GetConfig(id).GetName();
 
-            GameObject item = null;
-            item = GameObject.Instantiate<GameObject>(gameHelpList);
+            GameObject item = GameObject.Instantiate<GameObject>(gameHelpList);
             item.name = id.ToString();
             item.SetActive(true);
             item.transform.SetParent(gameHelpScrollView.transform);
@@ -333,9 +330,7 @@ public class UI_set : UIBase
         {
             gameHelpContentUIPanel.SetActive(true);
 
-            string str2 = gameHelpConfig.GetConfig(helpType).GetContents();
-
-            SetText(gameHelpTextContentsList, str2);
+            SetText(gameHelpTextContentsList, gameHelpConfig.GetConfig(helpType).GetContents());
 
         }
     }
@@ -347,14 +342,13 @@ public class UI_set : UIBase
     /// </summary>
     private void CreateItem(SetItemType type)
     {
-        GameObject item = null;
-        item = GameObject.Instantiate<GameObject>(setList);
+        GameObject item = GameObject.Instantiate<GameObject>(setList);
         item.name = ItemName(type);
         item.SetActive(true);
         item.transform.SetParent(setScrollView.transform);
         item.transform.localScale = UnityEngine.Vector3.one;
 
-        SetItemInfo(item, type, (int)type < 3 ? false : true);
+        SetItemInfo(item, type, (int)type >= 3);
     }
 
     private string ItemName(SetItemType type)
@@ -439,8 +433,7 @@ public class UI_set : UIBase
         toggleBtn.onValueChanged.AddListener(
         delegate (bool isOn)
         {
-            SetItemType a = type;
-            OnValueChanged(isOn, a);
+            OnValueChanged(isOn, type);
         }
         );
         // Music and sound toggles start from the stored GameConfig flags. Every other toggle
