@@ -130,11 +130,11 @@ public class UI_build_herohouse : UIBase
 
 
         // A value of -1 marks an empty house; ExpelHero writes that same value back.
-        int icIdx = data.EnterHeroInsId;
+        int heroInsId = data.EnterHeroInsId;
 
-        if (icIdx > -1)
+        if (heroInsId > -1)
         {
-            hero = GameMain.player.GetHero(icIdx);
+            hero = GameMain.player.GetHero(heroInsId);
 
             this.SetInfo(hero);
         }
@@ -147,7 +147,7 @@ public class UI_build_herohouse : UIBase
         // backGos[1], and a level outside 1..backGos.Length hides all of them.
         for (int i = 0; i < backGos.Length; i++)
         {
-            backGos[i].SetActive(i == data.level - 1 ? true : false);
+            backGos[i].SetActive(i == data.level - 1);
         }
         
     }
@@ -202,13 +202,12 @@ public class UI_build_herohouse : UIBase
 		txt_Prosperity.text = "+" + data.GetBuildingTemplate().addProsperity;
         txt_heroExp.text = hero == null ? "0/0" : string.Format("{0}/{1}", hero.exp, hero.expMax);
         // The bar fill is exp divided by expMax. For example, exp 30 and expMax 120 give 0.25.
-        img_exp.fillAmount = hero == null ? 0f : ((float)hero.exp / (float)hero.expMax);
+        img_exp.fillAmount = hero == null ? 0f : ((float)hero.exp / hero.expMax);
     }
 
     public void SetHeroModel()
     {
-        int idx = data.EnterHeroInsId;
-        HeroData hero = GameMain.player.GetHero(idx);
+        HeroData hero = GameMain.player.GetHero(data.EnterHeroInsId);
         // A model is spawned only for a resting hero. It is placed at the origin of heroPos and
         // plays the first entry of animationsName().
         if (hero == null || hero.IsRestState() == false)
@@ -233,10 +232,10 @@ public class UI_build_herohouse : UIBase
         // The checks run in a fixed order. An empty house gives one reminder and a hero not
         // resting gives another. Only a resting hero opens the expel panel, which receives
         // ExpelHero as its confirm callback.
-        int idx = data.EnterHeroInsId;
-        HeroData hero = GameMain.player.GetHero(idx);
+        int heroInsId = data.EnterHeroInsId;
+        HeroData hero = GameMain.player.GetHero(heroInsId);
 
-        if (idx == -1 || hero == null)
+        if (heroInsId == -1 || hero == null)
         {
             UIManager.Instance.ShowRemind(TextConstant.herohouse_noherodestroy);
             return;
@@ -252,7 +251,7 @@ public class UI_build_herohouse : UIBase
             // The panel is opened before its Instance is used, so that Instance is available for
             // the Init call.
             UIManager.Instance.OpenUI("UI_hero_Expel_panel");
-            UI_hero_Expel_panel.Instance.Init(idx, ExpelHero);
+            UI_hero_Expel_panel.Instance.Init(heroInsId, ExpelHero);
         }
         
     }
@@ -263,8 +262,7 @@ public class UI_build_herohouse : UIBase
     /// no-hero view.
     /// </summary>
     public void ExpelHero() {
-        int idx = data.EnterHeroInsId;
-        GameMain.player.DelHero(idx);
+        GameMain.player.DelHero(data.EnterHeroInsId);
         this.data.EnterHeroInsId = -1;
 
         if (data.GetStructure() != null && data.GetStructure().buildingArmature !=null)
@@ -313,8 +311,7 @@ public class UI_build_herohouse : UIBase
     //拆除建筑
     public void Click_Destroy()
     {
-        int idx = data.EnterHeroInsId;
-        HeroData hero = GameMain.player.GetHero(idx);
+        HeroData hero = GameMain.player.GetHero(data.EnterHeroInsId);
 
         // A building with a resident hero cannot be demolished, whatever CanDestroy would return.
         if (hero != null) {
