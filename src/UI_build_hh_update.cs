@@ -135,7 +135,7 @@ public class UI_build_hh_update : UIBase
         {
             for (int i = 0; i < nextItems.Count; i++)
             {
-                GameObject ins = Instantiate(propContent.gameObject) as GameObject;
+                GameObject ins = Instantiate(propContent.gameObject);
                 ins.SetActive(true);
                 ins.transform.SetParent(buildingPropGrid);
 
@@ -148,7 +148,7 @@ public class UI_build_hh_update : UIBase
         // smallType. If no branch matches, the line is still added with empty text.
         if (_buildingTemplate.stock > 0)
         {
-            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
+            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid);
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             string str = "";
@@ -176,7 +176,7 @@ public class UI_build_hh_update : UIBase
         if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Tavern)
         {
             
-            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
+            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid);
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             // Takes the config for this template's level and shows its qualityMax description in
@@ -188,14 +188,14 @@ public class UI_build_hh_update : UIBase
         }
         if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.TownHall)
         {
-            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
+            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid);
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             ins.GetComponent<Text>().text = TextConstant.upgrade_townhallunlockhint;
         }
         if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.Barrack)
         {
-            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
+            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid);
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             int soldierCount = GameDataManager.GetSoldiersLimitCount_House();
@@ -208,7 +208,7 @@ public class UI_build_hh_update : UIBase
         }
         if (_buildingTemplate.smallType == (int)GameConfig.SMALLTYPES.HeroHouse)
         {
-            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid) as GameObject;
+            GameObject ins = Instantiate(propContentText.gameObject, buildingPropGrid);
             ins.SetActive(true);
             ins.transform.localScale = Vector3.one;
             // Shows the template's stamina recovery time and recovery value, which fill the two
@@ -246,16 +246,16 @@ public class UI_build_hh_update : UIBase
 
         // The next-level template is found through nextLevelId. Click_Upgrade opens this dialog
         // only when the structure is not at its level limit.
-        BuildingTemplate data = StructureTemplateManager.GetBuildingData(buildData.GetBuildingTemplate().nextLevelId);
+        BuildingTemplate nextTemplate = StructureTemplateManager.GetBuildingData(buildData.GetBuildingTemplate().nextLevelId);
 
-        this.nextLevel.text = TextConstant.herohouse_levellabel + data.Level;
+        this.nextLevel.text = TextConstant.herohouse_levellabel + nextTemplate.Level;
 
         this.nextProspAdd.SetActive(true);
-        SetPropsInfo(nextProspAdd, data);
+        SetPropsInfo(nextProspAdd, nextTemplate);
         this.nextConditionHintText.gameObject.SetActive(false);
 
 
-        int needCitycenterLevel = data.needCitycenterLevel;
+        int needCitycenterLevel = nextTemplate.needCitycenterLevel;
         string gradeStr = "none";
         // A town-hall level requirement replaces the prosperity row. It turns red with a red
         // outline when the town hall's template level is lower than required.
@@ -277,9 +277,9 @@ public class UI_build_hh_update : UIBase
         }
         // For templates with smallType 13, the prosperity requirement is shown and the town-hall
         // row is hidden. This runs after the previous block, so this row wins when both apply.
-        if (data.smallType == (int)GameConfig.SMALLTYPES.TownHall)
+        if (nextTemplate.smallType == (int)GameConfig.SMALLTYPES.TownHall)
         {
-            int needProsperity = data.needProsperity;
+            int needProsperity = nextTemplate.needProsperity;
 
             string colorText = needProsperity.ToString();
 
@@ -303,17 +303,14 @@ public class UI_build_hh_update : UIBase
         GameItemTemplate item1 = ItemTemplateManager.GetGameItemTemplate(269);
         // The first slot always shows item 269 with payMoney as the amount needed.
         // SetExpendItemInfo reads the player's gold coins for that id instead of the bag.
-        int needCount1 = data.payMoney;
-        SetExpendItemInfo(expendItems[0], item1, needCount1);
+        SetExpendItemInfo(expendItems[0], item1, nextTemplate.payMoney);
 
         // A template id that resolves to no item leaves the slot empty and disabled.
-        var item2 = ItemTemplateManager.GetGameItemTemplate(data.needItem1Id);
-        int needCount2 = data.needItem1Count;
-        SetExpendItemInfo(expendItems[1], item2, needCount2);
+        var item2 = ItemTemplateManager.GetGameItemTemplate(nextTemplate.needItem1Id);
+        SetExpendItemInfo(expendItems[1], item2, nextTemplate.needItem1Count);
 
-        var item3 = ItemTemplateManager.GetGameItemTemplate(data.needItem2Id);
-        int needCount3 = data.needItem2Count;
-        SetExpendItemInfo(expendItems[2], item3, needCount3);
+        var item3 = ItemTemplateManager.GetGameItemTemplate(nextTemplate.needItem2Id);
+        SetExpendItemInfo(expendItems[2], item3, nextTemplate.needItem2Count);
 
 
         //建筑当前等级图片
@@ -321,7 +318,7 @@ public class UI_build_hh_update : UIBase
         currentBuildingPos.GetComponent<Image>().sprite = current_sprite;
 
         //建筑下一等级图片
-        Sprite next_sprite = ResourcesManager.LoadIconSprite(data.icon);
+        Sprite next_sprite = ResourcesManager.LoadIconSprite(nextTemplate.icon);
         nextBuildingPos.GetComponent<Image>().sprite = next_sprite;
     }
 
