@@ -164,8 +164,8 @@ public class task_main_button : UIBase {
     public void SetTaskInfo(QuestCondition qc)
     {
         int index = qc.index;
-        GameObject task1 = Tasks[index];
-        Transform t1 = task1.transform;
+        GameObject task = Tasks[index];
+        Transform taskTransform = task.transform;
         bool show = false;
         QuestCondition preChildCon = null;
         // The prerequisite is looked up only for slots after the first, so a first slot whose
@@ -235,7 +235,7 @@ public class task_main_button : UIBase {
         #endregion
         #region 设置悬浮信息
         //新任务的NEW状态
-        t1.GetChild(2).GetChild(3).gameObject.SetActive(qc.isNewQuest() && qc.isUnFinished());
+        taskTransform.GetChild(2).GetChild(3).gameObject.SetActive(qc.isNewQuest() && qc.isUnFinished());
 
         //GetBtn
         Button getBtn = getBtnsAnimators[index].transform.GetChild(1).GetComponent<Button>();
@@ -273,14 +273,14 @@ public class task_main_button : UIBase {
 
         // Two name texts are shared by the same name string, and only the one matching the
         // finished state stays active.
-        Text ing = task1.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>();
-        Text unfinish = task1.transform.GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>();
-        ing.gameObject.SetActive(qc.isFinished());
-        unfinish.gameObject.SetActive(!qc.isFinished());
+        Text finishedNameText = task.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>();
+        Text unfinishedNameText = task.transform.GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>();
+        finishedNameText.gameObject.SetActive(qc.isFinished());
+        unfinishedNameText.gameObject.SetActive(!qc.isFinished());
         // childQuestNams needs one entry for every sub-quest index in use.
-        string[] ns = qt.childQuestNams;
-        ing.text = ns[qc.index];
-        unfinish.text = ns[qc.index];
+        string[] childNames = qt.childQuestNams;
+        finishedNameText.text = childNames[qc.index];
+        unfinishedNameText.text = childNames[qc.index];
         #endregion
 
         #region 设置物品
@@ -291,8 +291,8 @@ public class task_main_button : UIBase {
         // Both layouts get the same target icon, but only one is active: item0 when an item icon
         // exists, item1 otherwise.
         Sprite icon = ResourcesManager.LoadIconSprite(qt.childTargetIcons[index]);
-        Transform item0 = task1.transform.GetChild(1).GetChild(0).GetChild(2);
-        Transform item1 = task1.transform.GetChild(1).GetChild(0).GetChild(3);
+        Transform item0 = task.transform.GetChild(1).GetChild(0).GetChild(2);
+        Transform item1 = task.transform.GetChild(1).GetChild(0).GetChild(3);
         SetImage(item0, 0, icon);
         SetImage(item1, 0, icon);
 
@@ -301,9 +301,9 @@ public class task_main_button : UIBase {
 
         // Progress reads as current/target, e.g. "3/5" when three of five are done, and is written
         // to both layouts.
-        string num = string.Format("{0}/{1}",qc.GetNowAmount(), qc.GetTargetAmount());
-        SetText(item0, 3, num);
-        SetText(item1, 1, num);//子任务目标完成度
+        string progress = string.Format("{0}/{1}",qc.GetNowAmount(), qc.GetTargetAmount());
+        SetText(item0, 3, progress);
+        SetText(item1, 1, progress);//子任务目标完成度
         if (hasItemIcon)
         {
             Sprite itemSprite = ResourcesManager.LoadIconSprite(itemIconId);
@@ -313,12 +313,12 @@ public class task_main_button : UIBase {
         #endregion
         // A second claim button inside the detail area; like the first, its listeners are reset
         // and it is shown only when finished.
-        Button getBtn1 = task1.transform.GetChild(1).GetChild(0).GetChild(5).GetComponent<Button>();
-        SetText(getBtn1.transform, 0, TextConstant.taskui_btnstate_get);
-        getBtn1.onClick.RemoveAllListeners();
-        getBtn1.onClick.AddListener(() => { Click_GetReward(index); });
-        getBtn1.gameObject.SetActive(qc.isFinished());
-        task1.transform.GetChild(1).GetChild(0).GetChild(6).gameObject.SetActive(qc.isFinished());
+        Button detailGetBtn = task.transform.GetChild(1).GetChild(0).GetChild(5).GetComponent<Button>();
+        SetText(detailGetBtn.transform, 0, TextConstant.taskui_btnstate_get);
+        detailGetBtn.onClick.RemoveAllListeners();
+        detailGetBtn.onClick.AddListener(() => { Click_GetReward(index); });
+        detailGetBtn.gameObject.SetActive(qc.isFinished());
+        task.transform.GetChild(1).GetChild(0).GetChild(6).gameObject.SetActive(qc.isFinished());
         
 
 
@@ -327,25 +327,25 @@ public class task_main_button : UIBase {
     {
 
         int index = qc.index;
-        GameObject task1 = Tasks[index];
-        Transform t1 = task1.transform;
+        GameObject task = Tasks[index];
+        Transform taskTransform = task.transform;
         GameQuestTemplate qt = GameQuestTemplateManager.GetGameQuestTemplate(ins.questId);
 
         // The raw isFinish value is passed as the state, so the background sprite follows the same
         // numbers that the rest of the class checks.
         Sprite btnBacSprite = GetBtnBacSprite(qc.isFinish, qc);
-        SetImage(t1, 2, 1, btnBacSprite);
+        SetImage(taskTransform, 2, 1, btnBacSprite);
         #region 设置头像信息
         // The portrait is replaced only when the template has an icon for this slot; otherwise the
         // previous sprite remains.
         if (qt.childNpcIcons != null && qt.childNpcIcons.Length > index)
         {
             Sprite headIcon = ResourcesManager.LoadIconSprite(qt.childNpcIcons[index]);
-            SetImage(t1, 2, 1, 0, headIcon);
+            SetImage(taskTransform, 2, 1, 0, headIcon);
         }
-        Button headBtn1 = task1.transform.GetChild(2).GetChild(1).GetComponent<Button>();
-        headBtn1.onClick.RemoveAllListeners();
-        headBtn1.onClick.AddListener(() => { ClickChildHead(index); });
+        Button headBtn = task.transform.GetChild(2).GetChild(1).GetComponent<Button>();
+        headBtn.onClick.RemoveAllListeners();
+        headBtn.onClick.AddListener(() => { ClickChildHead(index); });
         // Portraits start hidden on a first pass; PlayHeadAnim activates them as they slide in.
         if (openFirst)
         {
@@ -372,13 +372,13 @@ public class task_main_button : UIBase {
         // The popup has exactly two entry objects, so any rewards after the second are not shown.
         for (int j = 0; j < 2; j++)
         {
-            GameObject r = Panel_Rewards[childIndex].transform.GetChild(1).GetChild(1).GetChild(j).gameObject;
-            r.SetActive((j < rewards.Count));
+            GameObject rewardEntry = Panel_Rewards[childIndex].transform.GetChild(1).GetChild(1).GetChild(j).gameObject;
+            rewardEntry.SetActive((j < rewards.Count));
             if (j < rewards.Count)
             {
                 QuestReward reward = rewards[j];
                 GameItemTemplate templ = ItemTemplateManager.GetGameItemTemplate(reward.id);
-                Text nameText = r.transform.GetChild(2).GetComponent<Text>();
+                Text nameText = rewardEntry.transform.GetChild(2).GetComponent<Text>();
                 // The quality's format string wraps the item name, giving the name the color of
                 // its quality.
                 string qualityName = string.Format(GameConfig.QualityColor[templ.quality], templ.name);
@@ -393,8 +393,8 @@ public class task_main_button : UIBase {
                     outLine.effectColor = outlinecolor;
                 }
                 // The amount is shown with an "x" prefix, e.g. "x5".
-                r.transform.GetChild(1).GetComponent<Text>().text = "x" + reward.amount;
-                r.transform.GetChild(0).GetComponent<Image>().sprite = ResourcesManager.LoadIconSprite(templ.icon);
+                rewardEntry.transform.GetChild(1).GetComponent<Text>().text = "x" + reward.amount;
+                rewardEntry.transform.GetChild(0).GetComponent<Image>().sprite = ResourcesManager.LoadIconSprite(templ.icon);
             }
         }
     }
@@ -570,25 +570,25 @@ public class task_main_button : UIBase {
     {
 
         backMask.SetActive(false);
-        // mark stays 0 if no overview is active, and with several active the last one wins.
-        int mark = 0;
+        // openIndex stays 0 if no overview is active, and with several active the last one wins.
+        int openIndex = 0;
         for (int i = 0; i < TasksOverview.Length; i++)
         {
             if (TasksOverview[i].activeSelf)
             {
-                mark = i;
+                openIndex = i;
             }
             TasksOverview[i].SetActive(false);
         }
 
-        QuestCondition qc = this.ins.questConditions[mark];
+        QuestCondition qc = this.ins.questConditions[openIndex];
         // The closed slot's get button goes back to appear if finished and to normal otherwise, as
         // in SetTaskInfo.
-        bool ing = qc.isFinished();
+        bool finished = qc.isFinished();
 
         string btn_anim_name = this.btnget_animatorname_normal;
 
-        if (ing)
+        if (finished)
         {
             btn_anim_name = this.btnget_animatorname_appear;
         }
@@ -597,7 +597,7 @@ public class task_main_button : UIBase {
             btn_anim_name = this.btnget_animatorname_normal;
         }
 
-        this.getBtnsAnimators[mark].CrossFade(btn_anim_name, 0, 0);
+        this.getBtnsAnimators[openIndex].CrossFade(btn_anim_name, 0, 0);
     }
     #endregion
 
@@ -1003,46 +1003,40 @@ public class task_main_button : UIBase {
         switch (this.QuestAnimationState)
         {
             case STATE_SHOW_CHILDPANEL_1:
-                AnimatorStateInfo state4 = this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0);
                 // The state read here is whatever clip is current on layer 0, so the clip set by
                 // SetState must already be playing for this check to time it.
-                if (state4.normalizedTime > 1)
+                if (this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(STATE_HIDE_CHILDPANEL_1);
                 }
                 break;
             case STATE_HIDE_CHILDPANEL_1:
-                AnimatorStateInfo state5 = this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0);
-                if (state5.normalizedTime > 1)
+                if (this.animators_questPanel[0].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(STATE_SHOWHEAD2);
                 }
                 break;
             case STATE_SHOW_CHILDPANEL_2:
-                AnimatorStateInfo state6 = this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0);
-                if (state6.normalizedTime > 1)
+                if (this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(STATE_HIDE_CHILDPANEL_2);
                 }
                 break;
             case STATE_HIDE_CHILDPANEL_2:
-                AnimatorStateInfo state7 = this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0);
-                if (state7.normalizedTime > 1)
+                if (this.animators_questPanel[1].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(STATE_SHOWHEAD3);
                 }
                 break;
             case STATE_SHOW_CHILDPANEL_3:
-                AnimatorStateInfo state8 = this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0);
-                if (state8.normalizedTime > 1)
+                if (this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(STATE_HIDE_CHILDPANEL_3);
                 }
                 break;
             case STATE_HIDE_CHILDPANEL_3:
 
-                AnimatorStateInfo state9 = this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0);
-                if (state9.normalizedTime > 1)
+                if (this.animators_questPanel[2].GetCurrentAnimatorStateInfo(0).normalizedTime > 1)
                 {
                     this.SetState(0);
                 }
