@@ -138,17 +138,17 @@ public class task_vip_button : UIBase
         getBtnAnimator.CrossFade(ani, 0, 0);
 
 
-        Text txtInto = panelroot.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>();
-        Text txtIntoform = panelroot.transform.GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>();
+        Text finishedText = panelroot.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>();
+        Text unfinishedText = panelroot.transform.GetChild(1).GetChild(0).GetChild(1).GetComponent<Text>();
 
 
-        txtInto.gameObject.SetActive(qc.isFinished());
-        txtIntoform.gameObject.SetActive(!qc.isFinished());
+        finishedText.gameObject.SetActive(qc.isFinished());
+        unfinishedText.gameObject.SetActive(!qc.isFinished());
 
-        string descriptionnum = string.Format("{0}/{1}", qc.GetNowAmount(), qc.GetTargetAmount());
+        string progress = string.Format("{0}/{1}", qc.GetNowAmount(), qc.GetTargetAmount());
         string description = gqt.childQuestNams[qc.index];
-        SetText(txtInto, description + "\n" + descriptionnum);
-        SetText(txtIntoform, description + "\n" + descriptionnum);
+        SetText(finishedText, description + "\n" + progress);
+        SetText(unfinishedText, description + "\n" + progress);
 
 
         GameObject reward = panelroot.transform.GetChild(1).GetChild(0).GetChild(2).gameObject;
@@ -163,20 +163,20 @@ public class task_vip_button : UIBase
 
 
 
-        Button btnGet = panelroot.transform.GetChild(1).GetChild(0).GetChild(3).GetComponent<Button>();
+        Button detailGetBtn = panelroot.transform.GetChild(1).GetChild(0).GetChild(3).GetComponent<Button>();
 
-        SetText(btnGet.transform, 0, TextConstant.taskui_btnstate_get);
+        SetText(detailGetBtn.transform, 0, TextConstant.taskui_btnstate_get);
 
 
 
-        btnGet.onClick.RemoveAllListeners();
+        detailGetBtn.onClick.RemoveAllListeners();
 
-        btnGet.onClick.AddListener(() =>
+        detailGetBtn.onClick.AddListener(() =>
         {
             Click_GetReward(childQuestIndex);
         });
 
-        btnGet.gameObject.SetActive(qc.isFinished());
+        detailGetBtn.gameObject.SetActive(qc.isFinished());
 
         panelroot.transform.GetChild(1).GetChild(0).GetChild(4).gameObject.SetActive(qc.isFinished());
 
@@ -191,8 +191,7 @@ public class task_vip_button : UIBase
         QuestCondition currentQC = ins.questConditions[childIndex];
         if (currentQC.isUnAccept())
         {
-            int needPreChildIdx = currentQC.preChildIndex + 1;
-            UIManager.Instance.ShowRemind(string.Format(TextConstant.QuestNeedFinishPreQuestHint, needPreChildIdx));
+            UIManager.Instance.ShowRemind(string.Format(TextConstant.QuestNeedFinishPreQuestHint, currentQC.preChildIndex + 1));
             return;
         }
         if (currentQC.isGotReward())
@@ -238,19 +237,19 @@ public class task_vip_button : UIBase
 
         GameQuestTemplate gqt = GameQuestTemplateManager.GetGameQuestTemplate(ins.questId);
 
-        Sprite sbac = GetBtnBacSprite(qc.isFinish, qc);
+        Sprite btnBacSprite = GetBtnBacSprite(qc.isFinish, qc);
 
 
-        SetImage(panelroot.transform, 2, 1, sbac);
+        SetImage(panelroot.transform, 2, 1, btnBacSprite);
         if (gqt.childNpcIcons != null && gqt.childNpcIcons.Length > childQuestIndex)
         {
             Sprite sprIcon = ResourcesManager.LoadIconSprite(gqt.childNpcIcons[childQuestIndex]);
             SetImage(panelroot.transform, 2, 1, 0, sprIcon);
         }
 
-        Button btnChildHand = panelroot.transform.GetChild(2).GetChild(1).GetComponent<Button>();
-        btnChildHand.onClick.RemoveAllListeners();
-        btnChildHand.onClick.AddListener(() =>
+        Button btnChildHead = panelroot.transform.GetChild(2).GetChild(1).GetComponent<Button>();
+        btnChildHead.onClick.RemoveAllListeners();
+        btnChildHead.onClick.AddListener(() =>
         {
             ClickChildHead(childQuestIndex);
         });
@@ -259,9 +258,9 @@ public class task_vip_button : UIBase
     public void ClickChildHead(int index)
     {
         Debug.Log(">>>>>>>>>>>>>>>>>:" + index);
-        QuestCondition qc = ins.questConditions[index];
-        qc?.SetNewQuestFalse();
-        SetTaskInfo(qc);
+        QuestCondition clickedQc = ins.questConditions[index];
+        clickedQc?.SetNewQuestFalse();
+        SetTaskInfo(clickedQc);
         ShowChildOverviewContent(index);
         backMask.SetActive(true);
 
