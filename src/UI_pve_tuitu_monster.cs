@@ -222,7 +222,6 @@ public class UI_pve_tuitu_monster : UIBase {
         if (monster != null)
         {
             SoldierData soldierData = SoldierUpgradeTemplateManager.GetSoldierUpgradeTemplate(monster.id).GetSoldierData();
-            int num = monster.count;
             string name = soldierData.name;
             CreateSoliderModle(soldierData, SoliderAct, 0.45f);
 
@@ -237,7 +236,7 @@ public class UI_pve_tuitu_monster : UIBase {
             }
 
             text_name.text = name;
-            text_number.text = num.ToString();
+            text_number.text = monster.count.ToString();
         }
 
 
