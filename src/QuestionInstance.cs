@@ -503,11 +503,7 @@ public class QuestionInstance
                         if (mcli != null && mcli.lockState == 2)
                         {
                             cdt.nowAmount = cdt.targetAmount;
-                            if (cdt.nowAmount >= cdt.targetAmount)
-                            {
-                                cdt.nowAmount = cdt.targetAmount;
-                                cdt.isFinish = 2;
-                            }
+                            cdt.isFinish = 2;
                         }
                     }
                     else if (trigger == (int)GameConfig.SMALLTYPES.Upgrade && checkType != 53)
