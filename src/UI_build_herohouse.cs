@@ -134,9 +134,7 @@ public class UI_build_herohouse : UIBase
 
         if (heroInsId > -1)
         {
-            hero = GameMain.player.GetHero(heroInsId);
-
-            this.SetInfo(hero);
+            this.SetInfo(GameMain.player.GetHero(heroInsId));
         }
         else
         {
